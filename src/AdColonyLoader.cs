@@ -16,6 +16,7 @@ public class AdColonyLoader:MonoBehaviour {
 	/// </summary>
 	private IEnumerator Start(){
 		Debug.Log("Start");
+		this.chanceForAd=PlayerPrefs.GetFloat("AdChance", this.chanceForAd);
 		if(UnityEngine.Random.Range(0, 100)>this.chanceForAd){
 			Debug.Log("Ad skipped by chance");
 			this.proceedToNextLevel=true;
@@ -48,7 +49,7 @@ public class AdColonyLoader:MonoBehaviour {
 	}
 	
 	private IEnumerator LoadGameAsync() {
-		AsyncOperation asyncOp = Application.LoadLevelAsync("Main Menu");
+		AsyncOperation asyncOp = Application.LoadLevelAsync(PlayerPrefs.GetString("LevelToLoad", "Main Menu"));
 		asyncOp.allowSceneActivation=false;
 		
 		// With scene activation off, progress stops at 0.9; the menu activates only when loading

@@ -350,6 +350,7 @@ public class GameManager : MonoSingleton<GameManager>
 			Debug.Log(currentLevelNumber);
 			Debug.Log(UserDataManager.Instance.GetLevelCount());
             ReviewAppManager.Instance.LogUniRateEvent();
+            StartCoroutine(CheckForAppRatePromptWithDelay(2f));
 
 			// Finishing the last known level adds a progress entry for the next one, which is how
 			// it becomes reachable.

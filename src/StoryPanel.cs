@@ -28,10 +28,11 @@ public class StoryPanel : GUIPanelBase {
 	}
 	
 	public IEnumerator ChangeScene() {
-		Deactivate( 0f );
         StartCoroutine( FadeAudioOutCoroutine(2.0f) );
-        // Waits for the audio fade to finish before loading.
+        // Waits for the audio fade to finish before loading; the panel hides only then, since
+        // hiding it stops its coroutines.
         yield return new WaitForSeconds( 2.0f );
+		Deactivate( 0f );
 
         // The Loader scene reads this key to know which scene to open next.
         PlayerPrefs.SetString("LevelToLoad", "Main Menu");

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CreditsPanel : GUIPanelBase
+{
+	public void Close()
+	{
+		Deactivate();
+	}
+}

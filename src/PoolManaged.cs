@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an object as pooled: Despawn hides it and gives it back to its pool instead of destroying it.
+/// </summary>
+public class PoolManaged : OptimizedGameObject
+{
+	public string poolName;
+
+	[System.NonSerialized]
+	public SpawnerBase spawner;
+	[System.NonSerialized]
+	public System.Action spawnDelegate;
+	[System.NonSerialized]
+	public System.Action despawnDelegate;
+	[System.NonSerialized]
+	public GameObject prefab;
+	[System.NonSerialized]
+	public PoolManager.Pool pool;
+	[System.NonSerialized]
+	public bool spawned;
+
+	/// <summary>
+	/// A second call before the next spawn does nothing.
+	/// </summary>
+	public void Despawn()
+	{
+		if(!spawned)
+		{
+			return;
+		}
+		spawned = false;
+
+		if(despawnDelegate != null)
+		{
+			despawnDelegate();
+		}
+		gameObject.SetActive(false);
+
+		if(pool != null)
+		{
+			pool.Return(this);
+		}
+	}
+}

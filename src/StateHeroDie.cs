@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// The hero's controls stop and the level ends lost after DEATH_DELAY; a revive (Continue) brings the
+/// hero back to Idle.
+/// </summary>
+public class StateHeroDie
+{
+	private const float DEATH_DELAY = 2f;
+
+	private Hero hero;
+
+	public StateHeroDie(Hero hero)
+	{
+		this.hero = hero;
+	}
+
+	public void OnEnter()
+	{
+		hero.controllerEnabled[0] = false;
+		hero.controllerEnabled[1] = false;
+		hero.currentWeapon.SetFireEnabled(false);
+		EventManager.AddListener(GAME_EVENTS.GAMEPLAY_PLAYER_REVIVED, OnRevived);
+		GameManager.Instance.StartCoroutine(GameManager.Instance.EndGame(false, DEATH_DELAY));
+	}
+
+	public void OnUpdate()
+	{
+	}
+
+	public void OnExit()
+	{
+		EventManager.RemoveListener(GAME_EVENTS.GAMEPLAY_PLAYER_REVIVED, OnRevived);
+	}
+
+	void OnRevived()
+	{
+		hero.cachedFSM.SetState("Idle");
+	}
+}
