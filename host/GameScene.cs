@@ -120,7 +120,7 @@ namespace Host
 			skills.sightRange = sightRange;
 			skills.accuracy = accuracy;
 			skills.minPatrolRounds = 1;
-			skills.maxPatrolRounds = 3;
+			skills.maxPatrolRounds = 2;
 			skills.maxContinousShoots = 3;
 			skills.shootingPause = 1;
 			skills.accuracyCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(5, 0.5f));
@@ -287,16 +287,18 @@ namespace Host
 			Button(tutorial.transform, "Tutorial Next", tutorial, "ContinueTutorial");
 			Button(tutorial.transform, "Tutorial Skip", tutorial, "SkipTutorial");
 			Fill(overlay);
+			overlay.substanceProgressBar.value = overlay.comboProgress.value = 0;
 			Wire(overlay.pauseButton, hud, "PauseGame");
 			Wire(overlay.weaponSwapButton, hud, "SwapWeapons");
 			Fill(overlay.weaponSwapButton.gameObject.AddComponent<SwapWeaponButton>(), "selectedWeapon", "secondaryWeapon");
 			overlay.weaponSwapButton.gameObject.SetActive(false);
-			PowerupSectionPanel powerups = Fill(Child<PowerupSectionPanel>(overlay.transform, "Powerup Section"));
+			PowerupSectionPanel powerups = Child<PowerupSectionPanel>(overlay.transform, "Powerup Section");
 			foreach (string name in new[] { "movementSpeedPowerup", "doubleDamagePowerup", "rateOfFirePowerup", "bulletSpeedPowerup" })
 			{
 				GameObject icon = Fill(Child<PowerUpHUD>(powerups.transform, name, false)).gameObject;
 				typeof(PowerupSectionPanel).GetField(name).SetValue(powerups, icon);
 			}
+			Fill(powerups);
 
 			LevelIntroPanel intro = hud.levelIntroPanel = Fill(Panel<LevelIntroPanel>(ui, "Level Intro Panel"), "waveCounter");
 			intro.waveCounter = Child<LevelIntroWaveCounter>(intro.transform, "Intro Wave Counter");

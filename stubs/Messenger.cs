@@ -1,7 +1,6 @@
 // Stand-in for the Messenger event-bus plug-in: listeners keyed by event name, of one signature per name.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 public enum MessengerMode
 {
@@ -33,15 +32,11 @@ static class MessengerTable
 		}
 	}
 
-	/// <summary>An event nobody listens to is dropped; in REQUIRE_LISTENER mode that is logged as a warning.</summary>
+	/// <summary>An event nobody listens to is dropped, whatever the mode.</summary>
 	public static T Get<T>(string eventType, MessengerMode mode) where T : class
 	{
 		Delegate current;
 		listeners.TryGetValue(eventType, out current);
-		if (current == null && mode == MessengerMode.REQUIRE_LISTENER)
-		{
-			Debug.LogWarning("Broadcasting " + eventType + " with no listener");
-		}
 		if (current != null && !(current is T))
 		{
 			throw new ArgumentException("Broadcasting " + eventType + " as " + typeof(T).Name + ", listeners are " + current.GetType().Name);
