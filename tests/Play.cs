@@ -11,7 +11,7 @@ public abstract class Play
 {
 	protected Play()
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "game-tests");
+		string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(folder, "test.prefs"));
 		Environment.SetEnvironmentVariable("CACHE_PATH", Path.Combine(folder, "cache"));
 		Environment.SetEnvironmentVariable("CONTENT_URL", null);
