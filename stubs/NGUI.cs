@@ -241,6 +241,12 @@ public class UILocalize : MonoBehaviour
 		Localize();
 	}
 
+	/// <summary>A label hidden while the language changed is brought up to date when shown again.</summary>
+	void OnEnable()
+	{
+		Localize();
+	}
+
 	void Localize()
 	{
 		UILabel label = GetComponent<UILabel>();
