@@ -86,19 +86,24 @@ namespace UnityEngine
 			Application.loadedLevelName = null;
 		}
 
-		/// <summary>A scene object by name or by path ("Parent/Child"), active or not.</summary>
+		/// <summary>A scene object by name or by path ("Parent/Child"), active or not; an active one first.</summary>
 		public static GameObject FindAny(string path)
 		{
 			string[] parts = path.Split('/');
+			GameObject inactive = null;
 			foreach (GameObject go in objects.Where(g => g.name == parts[0]))
 			{
 				Transform found = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts.Skip(1)));
-				if (found != null)
+				if (found != null && found.gameObject.activeInHierarchy)
 				{
 					return found.gameObject;
 				}
+				if (found != null && inactive == null)
+				{
+					inactive = found.gameObject;
+				}
 			}
-			return null;
+			return inactive;
 		}
 
 		public static void LoadScene(string name)
