@@ -107,8 +107,9 @@ namespace Host
 			Button(web.transform, "Close", web, "Close");
 
 			gui.gameOverlayPanel = Panel<GameOverlayPanel>(ui, "Game Overlay Panel");
-			AlertPanel alert = gui.alertPanel = Fill(Panel<AlertPanel>(ui, "Alert Panel"));
-			Button(alert.transform, "Alert OK", alert, "Close");
+			AlertPanel alert = gui.alertPanel = Panel<AlertPanel>(ui, "Alert Panel");
+			alert.buttonLabel = Child<UILabel>(Button(alert.transform, "Alert OK", alert, "Close").transform, "Label");
+			Fill(alert);
 			CreditsPanel credits = gui.creditsPanel = Panel<CreditsPanel>(ui, "Credits Panel");
 			Button(credits.transform, "Credits Close", gui, "HideCredits");
 		}
