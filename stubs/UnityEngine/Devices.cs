@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -254,7 +255,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			// A local file is read at once; a remote one arrives in the background.
-			task = url.StartsWith("file:") ? Fetch(cacheFile) : Task.Run(() => Fetch(cacheFile));
+			task = url.StartsWith("file:") ? Fetch(cacheFile) : Remote(cacheFile);
 			if (url.StartsWith("file:"))
 			{
 				task.Wait();
@@ -266,6 +267,24 @@ namespace UnityEngine
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public AssetBundle assetBundle { get { return isDone && error == null ? new AssetBundle { bytes = bytes, name = url } : null; } }
 		public void Dispose() { }
+
+		static int remote;
+
+		/// <summary>True while a remote download is in flight: the frame loop then takes real time, as a device does.</summary>
+		internal static bool inFlight { get { return Volatile.Read(ref remote) > 0; } }
+
+		async Task Remote(string cacheFile)
+		{
+			Interlocked.Increment(ref remote);
+			try
+			{
+				await Task.Run(() => Fetch(cacheFile));
+			}
+			finally
+			{
+				Interlocked.Decrement(ref remote);
+			}
+		}
 
 		async Task Fetch(string cacheFile)
 		{

@@ -120,6 +120,10 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			if (WWW.inFlight)
+			{
+				System.Threading.Thread.Sleep((int)(frameTime * 1000));
+			}
 			Time.Advance(frameTime);
 			Physics.Step();
 			foreach (MonoBehaviour mb in Behaviours())
