@@ -125,6 +125,10 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			if (WWW.inFlight)
+			{
+				System.Threading.Thread.Sleep((int)(frameTime * 1000));
+			}
 			Time.Advance(frameTime);
 			Physics.Step();
 			foreach (MonoBehaviour mb in Behaviours())
@@ -227,7 +231,7 @@ namespace UnityEngine
 			}
 			else if (!now && wasActive)
 			{
-				Deactivate(go.transform);
+				Deactivate(go.transform, true);
 			}
 		}
 
@@ -247,9 +251,10 @@ namespace UnityEngine
 			}
 		}
 
-		static void Deactivate(Transform t)
+		/// <summary>OnDisable down the tree; below the object that went inactive, parts already inactive are skipped.</summary>
+		static void Deactivate(Transform t, bool changed = false)
 		{
-			if (!t.gameObject.self)
+			if (!changed && !t.gameObject.self)
 			{
 				return;
 			}
