@@ -224,7 +224,7 @@ namespace Host
 			managers.AddComponent<AstarPath>();
 			if (Object.FindObjectOfType<FacebookService>() == null)
 			{
-				managers.AddComponent<FacebookService>();
+				Node("Facebook Service").AddComponent<FacebookService>();
 			}
 
 			for (int i = 0; i < 4; i++)
