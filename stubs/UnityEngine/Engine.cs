@@ -222,7 +222,7 @@ namespace UnityEngine
 			}
 			else if (!now && wasActive)
 			{
-				Deactivate(go.transform);
+				Deactivate(go.transform, true);
 			}
 		}
 
@@ -242,9 +242,10 @@ namespace UnityEngine
 			}
 		}
 
-		static void Deactivate(Transform t)
+		/// <summary>OnDisable down the tree; below the object that went inactive, parts already inactive are skipped.</summary>
+		static void Deactivate(Transform t, bool changed = false)
 		{
-			if (!t.gameObject.self)
+			if (!changed && !t.gameObject.self)
 			{
 				return;
 			}
