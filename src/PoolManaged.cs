@@ -21,6 +21,15 @@ public class PoolManaged : OptimizedGameObject
 	public bool spawned;
 
 	/// <summary>
+	/// An instance made outside a pool (placed in the scene or instantiated) is out from the start, so
+	/// its Despawn hides it too.
+	/// </summary>
+	void Awake()
+	{
+		spawned = true;
+	}
+
+	/// <summary>
 	/// A second call before the next spawn does nothing.
 	/// </summary>
 	public void Despawn()
