@@ -21,7 +21,11 @@ public class StateHeroDie
 		hero.controllerEnabled[1] = false;
 		hero.currentWeapon.SetFireEnabled(false);
 		EventManager.AddListener(GAME_EVENTS.GAMEPLAY_PLAYER_REVIVED, OnRevived);
-		GameManager.Instance.StartCoroutine(GameManager.Instance.EndGame(false, DEATH_DELAY));
+		// A level already won stays won.
+		if(!GameManager.Instance.gameOver)
+		{
+			GameManager.Instance.StartCoroutine(GameManager.Instance.EndGame(false, DEATH_DELAY));
+		}
 	}
 
 	public void OnUpdate()
@@ -35,6 +39,12 @@ public class StateHeroDie
 
 	void OnRevived()
 	{
+		// A hero that a scene load destroyed while dead never left this state: its listener goes now.
+		if(hero == null)
+		{
+			EventManager.RemoveListener(GAME_EVENTS.GAMEPLAY_PLAYER_REVIVED, OnRevived);
+			return;
+		}
 		hero.cachedFSM.SetState("Idle");
 	}
 }
