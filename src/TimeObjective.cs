@@ -21,7 +21,7 @@ public class TimeObjective : ObjectiveBase
 	// Update is called once per frame
 	void Update ()
 	{
-		if(objectiveActive)
+		if(objectiveActive && !GameManager.Instance.gameOver)
 		{
 			remainingMissionTime -= Time.deltaTime;
 			
