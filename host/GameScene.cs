@@ -40,7 +40,10 @@ namespace Host
 			scorePickup.gameObject.AddComponent<ShinnyEffect>();
 			scorePickup.gameObject.AddComponent<Rigidbody>().drag = 4;
 			Engine.AddAsset("Prefabs/Collectibles/ScorePickup", scorePickup.gameObject);
-			Engine.AddAsset("Prefabs/Collectibles/SubstancePack", Pooled("SubstancePack", "SubstancePacks", "SubstancePack", 0.6f).gameObject);
+			PoolManaged substancePack = Pooled("SubstancePack", "SubstancePacks", "SubstancePack", 0.6f);
+			// A dead enemy drops it one unit under its pivot, which stands on the ground here: the pack's trigger sits a unit up.
+			substancePack.GetComponent<SphereCollider>().center = Vector3.up;
+			Engine.AddAsset("Prefabs/Collectibles/SubstancePack", substancePack.gameObject);
 			PoolManaged weaponPickup = Pooled("Weapon Pickup", "WeaponPickups", "WeaponPickup", 0.8f);
 			weaponPickup.gameObject.AddComponent<WeaponPickup>();
 			Engine.AddAsset("Prefabs/Weapons/Weapon Pickup", weaponPickup.gameObject);
@@ -241,13 +244,20 @@ namespace Host
 
 			Place<PoolManaged>("Health Pack", new Vector3(5, 0, 5), "HealthPack").gameObject.AddComponent<HealthPack>().healthPercentageRecovered = 0.5f;
 			PowerUpAt("MovementSpeed", new Vector3(-5, 0, 5), CharacterBase.BuffableStats.MOVEMENT_SPEED, 0.5f);
+			PowerUpAt("MovementSpeed", new Vector3(-9, 0, 5), CharacterBase.BuffableStats.MOVEMENT_SPEED, 0.5f);
 			PowerUpAt("WeaponDamage", new Vector3(5, 0, -5), CharacterBase.BuffableStats.WEAPON_DAMAGE, 1f);
 			Place<BoxCollider>("Fire", new Vector3(-7, 0, -7), "Fire").isTrigger = true;
 			Explosive explosive = Place<Explosive>("Explosive Barrel", new Vector3(0, 0, 8));
 			explosive.radius = 6;
 			explosive.force = 15;
 			Place<ScorePickupSpawner>("Score Pickup Spawner", new Vector3(2, 0, 2)).scorePickupPrefab = scorePickup.gameObject;
-			Child<MeshRenderer>(Node("Level Geometry").transform, "Ground").gameObject.AddComponent<RestoreAssetBundleShaders>();
+			MeshRenderer ground = Child<MeshRenderer>(Node("Level Geometry").transform, "Ground");
+			if (level >= 5)
+			{
+				// A downloaded level's bundle brings its own copy of each shader.
+				ground.sharedMaterial.shader = ground.material.shader = new Shader { name = "Diffuse" };
+			}
+			ground.gameObject.AddComponent<RestoreAssetBundleShaders>();
 
 			TimeObjective timer = managers.AddComponent<TimeObjective>();
 			timer.missionTimerSeconds = 90;
@@ -290,7 +300,9 @@ namespace Host
 			overlay.substanceProgressBar.value = overlay.comboProgress.value = 0;
 			Wire(overlay.pauseButton, hud, "PauseGame");
 			Wire(overlay.weaponSwapButton, hud, "SwapWeapons");
-			Fill(overlay.weaponSwapButton.gameObject.AddComponent<SwapWeaponButton>(), "selectedWeapon", "secondaryWeapon");
+			SwapWeaponButton swap = Fill(overlay.weaponSwapButton.gameObject.AddComponent<SwapWeaponButton>(), "selectedWeapon", "secondaryWeapon");
+			swap.selectedWeapon = swap.weaponSprite1;
+			swap.secondaryWeapon = swap.weaponSprite2;
 			overlay.weaponSwapButton.gameObject.SetActive(false);
 			PowerupSectionPanel powerups = Child<PowerupSectionPanel>(overlay.transform, "Powerup Section");
 			foreach (string name in new[] { "movementSpeedPowerup", "doubleDamagePowerup", "rateOfFirePowerup", "bulletSpeedPowerup" })

@@ -167,7 +167,18 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
+		static Dictionary<string, Shader> built = new Dictionary<string, Shader>();
+
+		/// <summary>The build's shader of that name, the same object each time.</summary>
+		public static Shader Find(string name)
+		{
+			Shader shader;
+			if (!built.TryGetValue(name, out shader))
+			{
+				built[name] = shader = new Shader { name = name };
+			}
+			return shader;
+		}
 	}
 
 	public class Texture : Object
