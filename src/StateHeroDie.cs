@@ -21,7 +21,7 @@ public class StateHeroDie
 		hero.controllerEnabled[1] = false;
 		hero.currentWeapon.SetFireEnabled(false);
 		EventManager.AddListener(GAME_EVENTS.GAMEPLAY_PLAYER_REVIVED, OnRevived);
-		// A level already won stays won.
+		// A level already over keeps its ending: a won level stays won.
 		if(!GameManager.Instance.gameOver)
 		{
 			GameManager.Instance.StartCoroutine(GameManager.Instance.EndGame(false, DEATH_DELAY));
