@@ -260,7 +260,7 @@ namespace Host
 			ground.gameObject.AddComponent<RestoreAssetBundleShaders>();
 
 			TimeObjective timer = managers.AddComponent<TimeObjective>();
-			timer.missionTimerSeconds = 90;
+			timer.missionTimerSeconds = 240;
 			timer.onObjectiveComplete = ObjectiveBase.EObjectiveCompletedResult.LOSE_GAME;
 			timer.objectiveActive = level % 5 == 1;
 			EnemiesKilledObjective kills = managers.AddComponent<EnemiesKilledObjective>();
