@@ -82,7 +82,7 @@ namespace UnityEngine
 			pendingScene = null;
 			quit = false;
 			Time.Reset();
-			Input.EndFrame();
+			Input.Clear();
 			Application.loadedLevelName = null;
 		}
 
@@ -222,7 +222,7 @@ namespace UnityEngine
 			}
 			else if (!now && wasActive)
 			{
-				Deactivate(go.transform);
+				Deactivate(go.transform, true);
 			}
 		}
 
@@ -242,9 +242,10 @@ namespace UnityEngine
 			}
 		}
 
-		static void Deactivate(Transform t)
+		/// <summary>Sends OnDisable down the tree, skipping parts that were inactive already (the root may be just switched off).</summary>
+		static void Deactivate(Transform t, bool root = false)
 		{
-			if (!t.gameObject.self)
+			if (!t.gameObject.self && !root)
 			{
 				return;
 			}
@@ -812,6 +813,13 @@ namespace UnityEngine
 				touch.deltaPosition = Vector2.zero;
 				current[i] = touch;
 			}
+		}
+
+		/// <summary>No key pressed, no finger down: a fresh player.</summary>
+		internal static void Clear()
+		{
+			down.Clear();
+			current.Clear();
 		}
 
 		internal static void EndFrame()
