@@ -285,12 +285,16 @@ namespace Host
 				tutorial.screenList.Add(Child<UISprite>(tutorial.transform, "Tutorial Screen " + i));
 			}
 			Button(tutorial.transform, "Tutorial Next", tutorial, "ContinueTutorial");
+			tutorial.buttonLabel.transform.SetParent(tutorial.transform.Find("Tutorial Next"), false);
+			tutorial.buttonLabel.gameObject.AddComponent<UILocalize>().key = "TUTORIAL_NEXT";
 			Button(tutorial.transform, "Tutorial Skip", tutorial, "SkipTutorial");
 			Fill(overlay);
 			overlay.substanceProgressBar.value = overlay.comboProgress.value = 0;
 			Wire(overlay.pauseButton, hud, "PauseGame");
 			Wire(overlay.weaponSwapButton, hud, "SwapWeapons");
-			Fill(overlay.weaponSwapButton.gameObject.AddComponent<SwapWeaponButton>(), "selectedWeapon", "secondaryWeapon");
+			SwapWeaponButton swap = Fill(overlay.weaponSwapButton.gameObject.AddComponent<SwapWeaponButton>(), "selectedWeapon", "secondaryWeapon");
+			swap.selectedWeapon = swap.weaponSprite1;
+			swap.secondaryWeapon = swap.weaponSprite2;
 			overlay.weaponSwapButton.gameObject.SetActive(false);
 			PowerupSectionPanel powerups = Child<PowerupSectionPanel>(overlay.transform, "Powerup Section");
 			foreach (string name in new[] { "movementSpeedPowerup", "doubleDamagePowerup", "rateOfFirePowerup", "bulletSpeedPowerup" })
