@@ -143,7 +143,7 @@ namespace Host
 			Engine.Step();
 		}
 
-		/// <summary>Reads (value null) or writes Component.member of the object, as the inspector does.</summary>
+		/// <summary>Reads (value null; Component.member.member... too) or writes Component.member of the object, as the inspector does.</summary>
 		static object Member(GameObject go, string path, string value)
 		{
 			string[] parts = path.Split('.');
@@ -162,7 +162,14 @@ namespace Host
 			Type memberType = field != null ? field.FieldType : property.PropertyType;
 			if (value == null)
 			{
-				return field != null ? field.GetValue(component) : property.GetValue(component);
+				object read = field != null ? field.GetValue(component) : property.GetValue(component);
+				for (int i = 2; i < parts.Length && read != null; i++)
+				{
+					int index;
+					FieldInfo inner = read.GetType().GetField(parts[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+					read = int.TryParse(parts[i], out index) ? ((System.Collections.IList)read)[index] : inner != null ? inner.GetValue(read) : read.GetType().GetProperty(parts[i]).GetValue(read);
+				}
+				return read;
 			}
 			object parsed;
 			if (memberType.IsEnum)
@@ -200,6 +207,7 @@ namespace Host
 				if (c is UIToggle) values.Add("toggle " + ((UIToggle)c).value);
 				if (c is UIInput) values.Add("input \"" + ((UIInput)c).value + "\"");
 				if (c is UISprite && !string.IsNullOrEmpty(((UISprite)c).spriteName)) values.Add("sprite " + ((UISprite)c).spriteName);
+				if (c is UIWidget && ((UIWidget)c).alpha != 1) values.Add("alpha " + ((UIWidget)c).alpha.ToString("0.##", CultureInfo.InvariantCulture));
 			}
 			Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + (values.Count > 0 ? ": " + string.Join(", ", values) : ""));
 			foreach (Transform child in t)
