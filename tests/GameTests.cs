@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class GameTests : Play
+{
+	static Hero Hero => GameManager.player;
+	static WaveManager Waves => GameManager.waveManager;
+
+	static void Begin(string scene, bool god = true)
+	{
+		if (god)
+		{
+			PlayerPrefs.SetInt("GodMode", 1);
+		}
+		Engine.LoadScene(scene);
+		Do("run 3.7");
+	}
+
+	static float Bearing(Component c) => DorveroTools.GetAngleXZ(Hero.transform.position, c.transform.position);
+
+	/// <summary>Pushes a stick toward a world bearing: finger 0 the left (move) stick, 1 the right (aim and fire).</summary>
+	static void Stick(int finger, float bearing, float push = 80)
+	{
+		float a = (bearing - GameManager.gameCamera.angle) * Mathf.Deg2Rad;
+		int x = finger == 0 ? 240 : 720;
+		if (!Input.touches.Any(t => t.fingerId == finger))
+		{
+			Do($"touch {finger} {x} 320", "run 0.02");
+		}
+		Do(FormattableString.Invariant($"touch {finger} {x + push * Mathf.Sin(a)} {320 + push * Mathf.Cos(a)}"));
+	}
+
+	static EnemyBase Nearest() => Waves.GetAliveEnemies().OrderBy(e => Vector3.Distance(e.transform.position, Hero.transform.position)).FirstOrDefault();
+
+	/// <summary>Shoots at the nearest enemy frame by frame until the level ends; look sees every frame.</summary>
+	static void Fight(Action look)
+	{
+		for (int frame = 0; frame < 6000 && !GameManager.Instance.gameOver; frame++)
+		{
+			if (frame % 15 == 0 && Nearest() != null)
+			{
+				Stick(1, Bearing(Nearest()));
+			}
+			Engine.Step();
+			look?.Invoke();
+		}
+		Do("untouch 1", "run 0.1");
+	}
+
+	[Fact]
+	public void LevelIntroFliesOverCountsTheWavesAndTheTutorialStartsGame00()
+	{
+		Engine.LoadScene("Game 00");
+		Do("run 0.1");
+		Assert.True(Active("Level Intro Panel"));
+		Assert.Equal("First Contact", Text("levelNameLabel"));
+		Assert.Equal(" 0 Waves", Text("waveCountLabel"));
+		Vector3 cameraStart = Find("Main Camera").transform.position;
+		Do("run 1.3");
+		Assert.Equal("1 Wave", Text("waveCountLabel"));
+		Do("run 1.5");
+		Assert.Equal("2 Waves", Text("waveCountLabel"));
+		Do("run 0.8");
+		Assert.False(Active("Level Intro Panel"));
+		Assert.Equal(-0.5f, Find("bottomBanner").transform.localPosition.y, 3);
+		Assert.True(Vector3.Distance(cameraStart, Hero.transform.position) > 25 && Vector3.Distance(Find("Main Camera").transform.position, Hero.transform.position) < 7.1f);
+
+		Assert.True(Active("Tutorial Panel"));
+		Assert.True(GameManager.Instance.blockControls);
+		Assert.Equal("Next", Text("buttonLabel"));
+		Do("click \"Tutorial Next\"");
+		Assert.Equal(new[] { 0f, 1f, 0f }, new[] { 1, 2, 3 }.Select(i => Get<UISprite>("Tutorial Screen " + i).alpha));
+		Do("click \"Tutorial Next\"");
+		Assert.Equal("Play", Text("buttonLabel"));
+		Assert.Empty(Waves.currentWaveEnemies);
+		Do("click \"Tutorial Next\"", "run 0.1");
+		Assert.False(Active("Tutorial Panel"));
+		Assert.False(GameManager.Instance.blockControls);
+		Assert.Equal(2, Waves.currentWaveEnemies.Count);
+
+		Language.SwitchLanguage("ES");
+		Do("load \"Game 00\"", "run 3.7");
+		Assert.Equal("Primer contacto", Text("levelNameLabel"));
+		Assert.Equal("2 Oleadas", Text("waveCountLabel"));
+		Do("click \"Tutorial Skip\"", "run 0.1");
+		Assert.False(Active("Tutorial Panel"));
+		Assert.Equal(2, Waves.currentWaveEnemies.Count);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void WavesSpawnOffScreenIntroduceThemselvesAndTheLevelIsWonAfterTheLast()
+	{
+		Begin("Game 03");
+		Assert.Equal(2, Waves.currentWaveEnemies.Count);
+		Assert.All(Waves.currentWaveEnemies, e => Assert.True(e.IsOffScreen()));
+		Assert.Equal("Wave 1", Text("Wave Intro Panel/levelName"));
+		Assert.Equal("1/2", Text("waveCounterLabel"));
+		Assert.False(Active("Wave Message Panel"));
+		Do("run 6");
+		Assert.True(Active("Wave Message Panel"));
+		Assert.Equal("Wave 1/2", Text("waveMessageCounter"));
+
+		int wave = 1;
+		List<string> intros = new List<string>();
+		Fight(() =>
+		{
+			if (Waves.GetCurrentWave() > wave)
+			{
+				wave = Waves.GetCurrentWave();
+				Assert.All(Waves.currentWaveEnemies, e => Assert.True(e.IsOffScreen(), e.transform.position + " " + Hero.transform.position + " " + GameManager.gameCamera.cachedCamera.WorldToViewportPoint(e.transform.position) + " " + e.cachedPoolManaged.spawner.IsVisible()+string.Join(",",Engine.log.Where(l=>l.Contains("Warn")))));
+				intros.Add(Text("Wave Intro Panel/levelName") + " " + Text("waveCounterLabel") + " " + Waves.currentWaveEnemies.Count);
+			}
+		});
+		Assert.Equal(new[] { "Wave 2 2/2 4" }, intros);
+		Assert.True(GameManager.Instance.gameOver, string.Join("; ", Waves.GetAliveEnemies().Select(e => e.transform.position + " " + e.cachedFSM.currentState?.name + " " + e.energy + " " + e.IsOffScreen())) + " hero " + Hero.transform.position + Hero.currentWeapon.IsFireEnabled() + Hero.currentWeapon.bulletsInClip + " wave " + Waves.GetCurrentWave() + " n " + Waves.currentWaveEnemies.Count + string.Join("\n", Engine.log.Where(l => !l.StartsWith("SFX")).TakeLast(40)));
+		Assert.True(Active("Game Over Panel"), "panel");
+		Assert.True(Active("missionAccomplishedGroup"), string.Join("\n", Engine.log.Where(l => !l.StartsWith("SFX")).TakeLast(30)));
+		Do("run 6");
+		Assert.Equal("Wave 2/2", Text("waveMessageCounter"));
+		Assert.Empty(Engine.errors);
+	}
+
+	/// <summary>Walks with the left stick toward the object until within distance (or it is gone).</summary>
+	static void WalkTo(Func<Component> to, float distance, float push = 80)
+	{
+		for (int i = 0; i < 100 && to() != null && Vector3.Distance(Hero.transform.position, to().transform.position) > distance; i++)
+		{
+			Stick(0, Bearing(to()), push);
+			Do("run 0.1");
+		}
+		Do("untouch 0", "run 0.02");
+	}
+
+	/// <summary>Walks into the nearest enemy until its touch knocks the hero away; gives the energy lost then.</summary>
+	static int Bump()
+	{
+		int before = Hero.energy;
+		for (int i = 0; i < 3000 && !(Hero.cachedFSM.currentState?.name == "Hit" && Hero.impactForce.magnitude > 13); i++)
+		{
+			if (i % 6 == 0)
+			{
+				Stick(0, Bearing(Nearest()));
+			}
+			before = Hero.energy;
+			Engine.Step();
+		}
+		Assert.True(Vector3.Dot(Hero.impactForce, Hero.transform.position - Nearest().transform.position) > 0);
+		int lost = before - Hero.energy;
+		Do("untouch 0", "run 0.5");
+		return lost;
+	}
+
+	[Fact]
+	public void HeroMovesAimsWithSnappingSwapsWeaponsAndIsKnockedBack()
+	{
+		Begin("Game 03");
+		Do("touch 0 240 320", "run 0.02", "touch 0 240 400", "run 0.5", "untouch 0", "run 0.1");
+		Vector3 moved = Hero.transform.position;
+		Assert.True(moved.x > 0.5f && moved.z > 0.5f);
+		Assert.Equal(45f, Hero.directionAngle.value, 0);
+		Do("run 0.3");
+		Assert.Equal(moved, Hero.transform.position);
+
+		WeaponCrate crate = Waves.currentWaveWeaponCrates[0];
+		WalkTo(() => crate, 7);
+		foreach (float offset in new[] { 25f, 12f })
+		{
+			Stick(0, Bearing(crate) + offset, 20);
+			Do("run 0.1");
+			float aim = Bearing(crate) + offset, snapped = Hero.target != null ? Bearing(Hero.target) : aim;
+			Assert.True(Hero.target == null ? offset > 18 : Mathf.Abs(Mathf.DeltaAngle(aim, snapped)) < 18.2f);
+			Assert.InRange(Mathf.DeltaAngle(snapped, Hero.facingDirectionAngle.targetValue), -1.5f, 1.5f);
+			Do("untouch 0");
+		}
+		for (int i = 0; i < 20 && !crate.IsBroken(); i++)
+		{
+			Stick(1, Bearing(crate));
+			Do("run 0.25");
+		}
+		Do("untouch 1", "run 1.2");
+		Assert.Empty(Waves.currentWaveWeaponCrates);
+		string crateWeapon = crate.weapon.name;
+		WeaponPickup pickup = Object.FindObjectOfType<WeaponPickup>();
+		WalkTo(() => pickup.isActiveAndEnabled ? pickup : null, 0, 30);
+		Assert.False(pickup.gameObject.activeSelf);
+		Assert.Equal(crateWeapon, Hero.currentWeapon.name);
+		Assert.Equal("Pistol(Clone)", Hero.secondaryWeapon.name);
+		Assert.True(Active("weaponSwapButton"));
+		Assert.Equal("Weapon_Pistol", Get<UISprite>("weaponSprite2").spriteName);
+		Do("click weaponSwapButton");
+		Assert.Equal("Pistol(Clone)", Hero.currentWeapon.name);
+		Assert.Equal(Hero.currentWeapon.bulletsInClip.ToString(), Text("bulletsLabel"));
+		Do("key P");
+		Assert.Equal(crateWeapon, Hero.currentWeapon.name);
+
+		Assert.Equal(0, Bump());
+		PlayerPrefs.DeleteKey("GodMode");
+		Assert.True(Bump() >= 5);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void EnemiesGoThroughEveryStateShowBarsAndIndicatorsAndDropFromTheBag()
+	{
+		int drops = 0;
+		Action<int> dropped = n => drops += n;
+		EventManager<int>.AddListener(GAME_EVENTS.GAMEPLAY_SCORE_DROPPED, dropped);
+		Begin("Game 03");
+		FieldInfo indicatorField = typeof(EnemyBase).GetField("offScreenIndicator", BindingFlags.NonPublic | BindingFlags.Instance);
+		HashSet<EnemyBase> enemies = new HashSet<EnemyBase>();
+		HashSet<string> states = new HashSet<string>();
+		Dictionary<EnemyBase, float> hitAt = new Dictionary<EnemyBase, float>();
+		Fight(() =>
+		{
+			enemies.UnionWith(Waves.currentWaveEnemies);
+			foreach (EnemyBase e in enemies.Where(e => e.gameObject.activeSelf && e.cachedFSM.currentState != null))
+			{
+				FiniteStateMachine.State state = e.cachedFSM.currentState;
+				states.Add(state.name);
+				HealthBar bar = e.healthBar;
+				Assert.Equal((float)e.energy / e.maxEnergy, bar.value);
+				Color c = bar.GetComponent<UIProgressBar>().foregroundWidget.color, expected = bar.value < 0.25f ? Color.red : bar.value < 0.5f ? Color.yellow : Color.green;
+				Assert.Equal((expected.r, expected.g, expected.b), (c.r, c.g, c.b));
+				if (state.name == "Hit" && state.time <= Time.deltaTime)
+				{
+					Assert.True(bar.alpha > 1.95f);
+					hitAt[e] = Time.time;
+				}
+				if (hitAt.ContainsKey(e) && Time.time - hitAt[e] > 2.05f)
+				{
+					Assert.True(bar.alpha <= 0);
+				}
+				if (state.name == "Die")
+				{
+					Assert.Null(e.currentWeapon);
+					Assert.False(e.characterController.enabled);
+				}
+				Vector3 view = GameManager.gameCamera.cachedCamera.WorldToViewportPoint(e.transform.position);
+				float edge = Mathf.Max(Mathf.Abs(view.x - 0.5f), Mathf.Abs(view.y - 0.5f));
+				float shown = ((OffScreenIndicator)indicatorField.GetValue(e)).GetComponent<UISprite>().alpha;
+				if (!e.IsDead() && edge < 0.45f && view.z > 0)
+				{
+					Vector3 head = GameManager.gameCamera.cachedCamera.WorldToScreenPoint(e.headTopEnd.position) - DorveroTools.halfScreen;
+					Assert.True(Vector3.Distance(head, bar.transform.localPosition + new Vector3(50, 0, 0)) < 40);
+				}
+				if (state.time > 0 && (e.IsDead() || edge < 0.45f || edge > 0.55f))
+				{
+					Assert.Equal(e.IsDead() || edge < 0.45f ? 0f : 0.5f, shown);
+				}
+			}
+		});
+		EventManager<int>.RemoveListener(GAME_EVENTS.GAMEPLAY_SCORE_DROPPED, dropped);
+		Assert.Equal(new[] { "Die", "Hit", "Idle", "Patrol", "Pursue", "Shoot", "Strafe" }, states.OrderBy(s => s));
+		Assert.Equal(3, drops);
+		Assert.Empty(Engine.errors);
+	}
+}
