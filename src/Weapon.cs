@@ -60,6 +60,25 @@ public class Weapon : OptimizedGameObject
 		bulletsInClip = clipSize;
 	}
 
+	/// <summary>
+	/// A weapon put away mid-reload (its coroutine stopped with it) reloads again when back in hand.
+	/// </summary>
+	void OnEnable()
+	{
+		if(reloading)
+		{
+			StartCoroutine(Reload());
+		}
+	}
+
+	/// <summary>
+	/// A weapon put away stops firing; the holder hands the fire state on to the weapon it takes in hand.
+	/// </summary>
+	void OnDisable()
+	{
+		fireEnabled = false;
+	}
+
 	void Update()
 	{
 		if(!fireEnabled || reloading || owner == null || Time.time < nextShotTime)
