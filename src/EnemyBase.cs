@@ -115,9 +115,12 @@ public class EnemyBase : CharacterBase
 		}
 	}
 
+	/// <summary>
+	/// A hit in the frame it spawned, before its states are made, is taken without damage.
+	/// </summary>
 	public override void ApplyDamage(Bullet bullet)
 	{
-		if(IsDead())
+		if(IsDead() || statesPending)
 		{
 			return;
 		}
