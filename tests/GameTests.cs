@@ -260,4 +260,108 @@ public class GameTests : Play
 		Assert.Equal(3, drops);
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void TheDropBagHoldsItsShareOfDropsAndIsRefilledWhole()
+	{
+		ScorePickupManager bag = ScorePickupManager.Instance;
+		foreach ((int count, float share, int drops) in new[] { (10, 0.3f, 3), (5, 0.5f, 2) })
+		{
+			bag.GenerateDropChanceList(count, share);
+			Assert.Equal(drops, Enumerable.Range(0, count).Count(_ => bag.GetDropChance()));
+			Assert.False(bag.GetDropChance());
+		}
+		bag.GenerateDropChanceList(3, 1);
+		bag.GetDropChance();
+		bag.GenerateDropChanceList(2, 0);
+		Assert.False(bag.GetDropChance() || bag.GetDropChance() || bag.GetDropChance());
+	}
+
+	[Fact]
+	public void WeaponSlotsKeepThePistolAndTheFireStateFollowsTheWeaponInHand()
+	{
+		Begin("Game 03");
+		List<GameObject> crateWeapons = Object.FindObjectOfType<SpawnerBase>().crateWeapons;
+		Weapon Take(GameObject prefab)
+		{
+			Weapon weapon = ((GameObject)Object.Instantiate(prefab)).GetComponent<Weapon>();
+			Hero.SetWeapon(weapon);
+			Do("run 0.02");
+			return weapon;
+		}
+		Weapon pistol = Hero.currentWeapon;
+		Hero.SwitchWeapons();
+		Assert.Same(pistol, Hero.currentWeapon);
+		Do("touch 1 720 320", "run 2.9");
+		Assert.True(pistol.reloading && pistol.IsFireEnabled());
+
+		Weapon rifle = Take(crateWeapons[0]);
+		Assert.Equal((rifle, pistol), (Hero.currentWeapon, Hero.secondaryWeapon));
+		Assert.True(rifle.IsFireEnabled());
+		Assert.False(pistol.IsFireEnabled() || pistol.gameObject.activeSelf);
+		Weapon shotgun = Take(crateWeapons[1]);
+		Assert.Equal((shotgun, pistol), (Hero.currentWeapon, Hero.secondaryWeapon));
+		Assert.True(rifle == null);
+		Do("untouch 1", "run 2", "click weaponSwapButton");
+		Assert.Same(pistol, Hero.currentWeapon);
+		Assert.False(pistol.IsFireEnabled());
+		Assert.True(pistol.reloading);
+		Do("run 1");
+		Assert.False(pistol.reloading);
+		Assert.Equal("12", Text("bulletsLabel"));
+
+		rifle = Take(crateWeapons[0]);
+		Assert.Equal((rifle, pistol), (Hero.currentWeapon, Hero.secondaryWeapon));
+		Assert.True(shotgun == null);
+		Take(pistol.gameObject);
+		Assert.Equal((rifle, pistol), (Hero.currentWeapon, Hero.secondaryWeapon));
+		rifle.totalBullets = 2;
+		Do("touch 1 720 320", "run 1");
+		Assert.True(rifle == null);
+		Assert.Same(pistol, Hero.currentWeapon);
+		Assert.Null(Hero.secondaryWeapon);
+		Assert.True(pistol.IsFireEnabled());
+		Assert.False(Active("weaponSwapButton"));
+		Do("untouch 1", "run 0.1");
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AWaveEndsWithItsLastEnemyAndTheLevelHalfASecondAfterTheLastWave()
+	{
+		Begin("Game 03");
+		GameObject shot = new GameObject("Shot");
+		shot.SetActive(false);
+		Bullet bullet = shot.AddComponent<Bullet>();
+		bullet.characterOwner = Hero;
+		bullet.damage = 100;
+		bullet.maxDistance = 1;
+		void Kill(EnemyBase enemy)
+		{
+			bullet.distanceTravelled = 0;
+			enemy.GetComponent<EnemyCollisionHandler>().BulletHit(bullet);
+		}
+		List<EnemyBase> first = Waves.currentWaveEnemies.ToList();
+		Kill(first[0]);
+		Kill(first[0]);
+		Do("run 0.1");
+		Assert.Equal((1, 1), (Waves.GetCurrentWave(), Waves.GetAliveEnemies().Length));
+		Kill(first[1]);
+		Do("run 0.01");
+		Kill(Waves.currentWaveEnemies[0]);
+		Do("run 0.01");
+		Assert.Equal((2, 4), (Waves.GetCurrentWave(), Waves.GetAliveEnemies().Length));
+		Assert.Equal("2/2", Text("waveCounterLabel"));
+		foreach (EnemyBase enemy in Waves.currentWaveEnemies.ToList())
+		{
+			Assert.False(GameManager.Instance.gameOver);
+			Kill(enemy);
+		}
+		Do("run 0.4");
+		Assert.False(GameManager.Instance.gameOver);
+		Do("run 0.2");
+		Assert.True(GameManager.Instance.gameOver && Active("missionAccomplishedGroup"));
+		Assert.Equal(2, Waves.GetCurrentWave());
+		Assert.Empty(Engine.errors);
+	}
 }
