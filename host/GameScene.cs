@@ -40,7 +40,10 @@ namespace Host
 			scorePickup.gameObject.AddComponent<ShinnyEffect>();
 			scorePickup.gameObject.AddComponent<Rigidbody>().drag = 4;
 			Engine.AddAsset("Prefabs/Collectibles/ScorePickup", scorePickup.gameObject);
-			Engine.AddAsset("Prefabs/Collectibles/SubstancePack", Pooled("SubstancePack", "SubstancePacks", "SubstancePack", 0.6f).gameObject);
+			PoolManaged substancePack = Pooled("SubstancePack", "SubstancePacks", "SubstancePack", 0.6f);
+			// Enemies drop it a unit below their pivot, which stands on the ground here: its trigger sits a unit up.
+			substancePack.GetComponent<SphereCollider>().center = Vector3.up;
+			Engine.AddAsset("Prefabs/Collectibles/SubstancePack", substancePack.gameObject);
 			PoolManaged weaponPickup = Pooled("Weapon Pickup", "WeaponPickups", "WeaponPickup", 0.8f);
 			weaponPickup.gameObject.AddComponent<WeaponPickup>();
 			Engine.AddAsset("Prefabs/Weapons/Weapon Pickup", weaponPickup.gameObject);
