@@ -113,14 +113,12 @@ public class GameTests : Play
 			if (Waves.GetCurrentWave() > wave)
 			{
 				wave = Waves.GetCurrentWave();
-				Assert.All(Waves.currentWaveEnemies, e => Assert.True(e.IsOffScreen(), e.transform.position + " " + Hero.transform.position + " " + GameManager.gameCamera.cachedCamera.WorldToViewportPoint(e.transform.position) + " " + e.cachedPoolManaged.spawner.IsVisible()+string.Join(",",Engine.log.Where(l=>l.Contains("Warn")))));
+				Assert.All(Waves.currentWaveEnemies, e => Assert.True(e.IsOffScreen()));
 				intros.Add(Text("Wave Intro Panel/levelName") + " " + Text("waveCounterLabel") + " " + Waves.currentWaveEnemies.Count);
 			}
 		});
 		Assert.Equal(new[] { "Wave 2 2/2 4" }, intros);
-		Assert.True(GameManager.Instance.gameOver, string.Join("; ", Waves.GetAliveEnemies().Select(e => e.transform.position + " " + e.cachedFSM.currentState?.name + " " + e.energy + " " + e.IsOffScreen())) + " hero " + Hero.transform.position + Hero.currentWeapon.IsFireEnabled() + Hero.currentWeapon.bulletsInClip + " wave " + Waves.GetCurrentWave() + " n " + Waves.currentWaveEnemies.Count + string.Join("\n", Engine.log.Where(l => !l.StartsWith("SFX")).TakeLast(40)));
-		Assert.True(Active("Game Over Panel"), "panel");
-		Assert.True(Active("missionAccomplishedGroup"), string.Join("\n", Engine.log.Where(l => !l.StartsWith("SFX")).TakeLast(30)));
+		Assert.True(GameManager.Instance.gameOver && Active("Game Over Panel") && Active("missionAccomplishedGroup"));
 		Do("run 6");
 		Assert.Equal("Wave 2/2", Text("waveMessageCounter"));
 		Assert.Empty(Engine.errors);
