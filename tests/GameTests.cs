@@ -135,19 +135,20 @@ public class GameTests : Play
 		Do("untouch 0", "run 0.02");
 	}
 
-	/// <summary>Walks into the nearest enemy until its touch knocks the hero away; gives the energy lost then.</summary>
+	/// <summary>Walks into the nearest enemy until its touch knocks the hero away; gives the energy lost in that frame.</summary>
 	static int Bump()
 	{
-		int before = Hero.energy;
-		for (int i = 0; i < 3000 && !(Hero.cachedFSM.currentState?.name == "Hit" && Hero.impactForce.magnitude > 13); i++)
+		int before, frame = 0;
+		do
 		{
-			if (i % 6 == 0)
+			if (frame++ % 6 == 0)
 			{
 				Stick(0, Bearing(Nearest()));
 			}
 			before = Hero.energy;
 			Engine.Step();
 		}
+		while (frame < 3000 && !(Hero.cachedFSM.currentState?.name == "Hit" && Hero.cachedFSM.currentState.time == 0 && Hero.impactForce.magnitude > 13));
 		Assert.True(Vector3.Dot(Hero.impactForce, Hero.transform.position - Nearest().transform.position) > 0);
 		int lost = before - Hero.energy;
 		Do("untouch 0", "run 0.5");
@@ -158,24 +159,25 @@ public class GameTests : Play
 	public void HeroMovesAimsWithSnappingSwapsWeaponsAndIsKnockedBack()
 	{
 		Begin("Game 03");
-		Do("touch 0 240 320", "run 0.02", "touch 0 240 400", "run 0.5", "untouch 0", "run 0.1");
-		Vector3 moved = Hero.transform.position;
-		Assert.True(moved.x > 0.5f && moved.z > 0.5f);
-		Assert.Equal(45f, Hero.directionAngle.value, 0);
-		Do("run 0.3");
-		Assert.Equal(moved, Hero.transform.position);
-
 		WeaponCrate crate = Waves.currentWaveWeaponCrates[0];
-		WalkTo(() => crate, 7);
 		foreach (float offset in new[] { 25f, 12f })
 		{
 			Stick(0, Bearing(crate) + offset, 20);
 			Do("run 0.1");
 			float aim = Bearing(crate) + offset, snapped = Hero.target != null ? Bearing(Hero.target) : aim;
 			Assert.True(Hero.target == null ? offset > 18 : Mathf.Abs(Mathf.DeltaAngle(aim, snapped)) < 18.2f);
-			Assert.InRange(Mathf.DeltaAngle(snapped, Hero.facingDirectionAngle.targetValue), -1.5f, 1.5f);
-			Do("untouch 0");
+			Assert.InRange(Mathf.DeltaAngle(snapped, Hero.facingDirectionAngle.targetValue), -0.5f, 0.5f);
+			Do("untouch 0", "run 0.02");
 		}
+		Vector3 start = Hero.transform.position;
+		Do("touch 0 240 320", "run 0.02", "touch 0 240 400", "run 0.5", "untouch 0", "run 0.1");
+		Vector3 moved = Hero.transform.position;
+		Assert.True(moved.x - start.x > 0.5f && moved.z - start.z > 0.5f);
+		Assert.Equal(45f, Hero.directionAngle.value, 0);
+		Do("run 0.3");
+		Assert.Equal(moved, Hero.transform.position);
+
+		WalkTo(() => crate, 7);
 		for (int i = 0; i < 20 && !crate.IsBroken(); i++)
 		{
 			Stick(1, Bearing(crate));
