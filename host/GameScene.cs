@@ -295,6 +295,8 @@ namespace Host
 				tutorial.screenList.Add(Child<UISprite>(tutorial.transform, "Tutorial Screen " + i));
 			}
 			Button(tutorial.transform, "Tutorial Next", tutorial, "ContinueTutorial");
+			tutorial.buttonLabel.transform.SetParent(tutorial.transform.Find("Tutorial Next"), false);
+			tutorial.buttonLabel.gameObject.AddComponent<UILocalize>().key = "TUTORIAL_NEXT";
 			Button(tutorial.transform, "Tutorial Skip", tutorial, "SkipTutorial");
 			Fill(overlay);
 			overlay.substanceProgressBar.value = overlay.comboProgress.value = 0;

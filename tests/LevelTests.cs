@@ -212,9 +212,9 @@ public class LevelTests : Play
 	public void TheTimerEndsGame01LostAndTheKillCountWinsGame02()
 	{
 		Level("Game 01");
-		Assert.Equal("1", Text("minutesLabel"));
+		Assert.Equal("3", Text("minutesLabel"));
 		Assert.False(Active("Enemy Kill Count"));
-		Do("run 87");
+		Do("run 237");
 		Assert.True(Active("missionFailedGroup"));
 		Assert.Equal("0:00:00", Text("minutesLabel") + ":" + Text("secondsLabel") + ":" + Text("millisecondsLabel"));
 

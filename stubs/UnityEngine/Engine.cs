@@ -82,7 +82,7 @@ namespace UnityEngine
 			pendingScene = null;
 			quit = false;
 			Time.Reset();
-			Input.EndFrame();
+			Input.Clear();
 			Application.loadedLevelName = null;
 		}
 
@@ -822,6 +822,13 @@ namespace UnityEngine
 				touch.deltaPosition = Vector2.zero;
 				current[i] = touch;
 			}
+		}
+
+		/// <summary>No key pressed, no finger down: a fresh player.</summary>
+		internal static void Clear()
+		{
+			down.Clear();
+			current.Clear();
 		}
 
 		internal static void EndFrame()
