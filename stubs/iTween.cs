@@ -7,8 +7,7 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, easeInSine, easeOutSine,
-		easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo, linear, easeInBack, easeOutBack, easeInOutBack
+		easeInCubic, easeOutCubic, easeInSine, easeOutSine, easeInOutSine, easeOutExpo, linear, easeInBack, easeOutBack
 	}
 
 	enum Kind { Value, MoveTo, MoveFrom, MoveBy, ScaleTo, ScaleFrom, RotateBy, Shake }
@@ -206,31 +205,17 @@ public class iTween : MonoBehaviour
 
 	public static float Ease(EaseType type, float t)
 	{
-		const float s = 1.70158f, s2 = s * 1.525f, pi = Mathf.PI;
+		const float s = 1.70158f, pi = Mathf.PI;
 		switch (type)
 		{
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return 1 - (1 - t) * (1 - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
 			case EaseType.easeInCubic: return t * t * t;
 			case EaseType.easeOutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
 			case EaseType.easeInSine: return 1 - Mathf.Cos(t * pi / 2);
 			case EaseType.easeOutSine: return Mathf.Sin(t * pi / 2);
 			case EaseType.easeInOutSine: return (1 - Mathf.Cos(t * pi)) / 2;
-			case EaseType.easeInExpo: return t <= 0 ? 0 : Mathf.Pow(2, 10 * t - 10);
 			case EaseType.easeOutExpo: return t >= 1 ? 1 : 1 - Mathf.Pow(2, -10 * t);
-			case EaseType.easeInOutExpo: return t <= 0 ? 0 : t >= 1 ? 1 : t < 0.5f ? Mathf.Pow(2, 20 * t - 10) / 2 : (2 - Mathf.Pow(2, 10 - 20 * t)) / 2;
 			case EaseType.easeInBack: return t * t * ((s + 1) * t - s);
 			case EaseType.easeOutBack: t -= 1; return 1 + t * t * ((s + 1) * t + s);
-			case EaseType.easeInOutBack:
-				t *= 2;
-				if (t < 1)
-				{
-					return t * t * ((s2 + 1) * t - s2) / 2;
-				}
-				t -= 2;
-				return (t * t * ((s2 + 1) * t + s2) + 2) / 2;
 			default: return t;
 		}
 	}

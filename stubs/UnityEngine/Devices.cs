@@ -40,7 +40,6 @@ namespace UnityEngine
 
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 		public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
 
 		internal Plane[] FrustumPlanes()
 		{
@@ -94,8 +93,6 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
@@ -105,9 +102,7 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f;
 		public float time;
-		public float weight;
 		public bool enabled;
-		public float length = 1f;
 		public WrapMode wrapMode;
 	}
 
@@ -131,10 +126,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play(string name) { Start(name); return true; }
 		public void CrossFade(string name, float fadeLength = 0.3f) { Start(name); }
 		public bool IsPlaying(string name) { return playing == name; }
-		public void Stop() { playing = null; }
 
 		void Start(string name)
 		{
@@ -150,7 +143,6 @@ namespace UnityEngine
 		public bool enableEmission = true;
 		public Color startColor = Color.white;
 		public float startLifetime = 1f;
-		public float duration = 1f;
 		[NonSerialized] public int emitted;
 		[NonSerialized] float aliveUntil = Time.time + 2f;
 
@@ -160,8 +152,6 @@ namespace UnityEngine
 			aliveUntil = Mathf.Max(aliveUntil, Time.time + startLifetime);
 		}
 
-		public void Play() { aliveUntil = Time.time + duration + startLifetime; }
-		public void Stop() { enableEmission = false; }
 		public void Clear() { aliveUntil = Time.time; }
 		public bool IsAlive() { return Time.time < aliveUntil; }
 	}
@@ -184,16 +174,6 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width, height;
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public class Material : Object
@@ -212,18 +192,15 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class TextAsset : Object
 	{
 		public string text;
 		public TextAsset(string text) { this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public static class AudioListener
@@ -241,7 +218,6 @@ namespace UnityEngine
 		[NonSerialized] public bool isPlaying;
 
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class AssetBundle : Object

@@ -729,7 +729,6 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName;
 		public static int targetFrameRate;
-		public static bool isPlaying = true;
 
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { return new AsyncOperation(name); }
@@ -762,8 +761,6 @@ namespace UnityEngine
 		}
 
 		public static void LogException(Exception e) { LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 	}
 
 	public enum KeyCode

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's math types, written from their public behaviour.
 using System;
 using System.Globalization;
-using System.Linq;
 using SQ = System.Numerics.Quaternion;
 using SV = System.Numerics.Vector3;
 
@@ -13,10 +12,8 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
 		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
@@ -45,11 +42,8 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public static Vector3 right => new Vector3(1, 0, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 
 		public float this[int i]
 		{
@@ -61,7 +55,6 @@ namespace UnityEngine
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -70,15 +63,8 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static float Angle(Vector3 from, Vector3 to) => (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1, 1)) * Mathf.Rad2Deg;
 		public static Vector3 ClampMagnitude(Vector3 v, float maxLength) => v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
-		}
 
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime) => SmoothDamp(current, target, ref velocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime, float maxSpeed) => SmoothDamp(current, target, ref velocity, smoothTime, maxSpeed, Time.deltaTime);
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			for (int i = 0; i < 3; i++) { float v = velocity[i]; current[i] = Mathf.SmoothDamp(current[i], target[i], ref v, smoothTime, maxSpeed, deltaTime); velocity[i] = v; }
@@ -157,15 +143,13 @@ namespace UnityEngine
 				Vector3 axis = Vector3.Cross(Vector3.forward, f);
 				return AngleAxis(Vector3.Angle(Vector3.forward, f), axis.sqrMagnitude < 1e-10f ? Vector3.up : axis);
 			}
-			r.Normalize();
+			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			return U(SQ.Normalize(SQ.CreateFromRotationMatrix(new System.Numerics.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1))));
 		}
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => U(SQ.Normalize(SQ.Slerp(N(a), N(b), Mathf.Clamp01(t))));
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => U(SQ.Lerp(N(a), N(b), Mathf.Clamp01(t)));
-		public static float Angle(Quaternion a, Quaternion b) { float d = Math.Min(Math.Abs(Dot(a, b)), 1f); return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg; }
 
 		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
 		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
@@ -182,21 +166,12 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
 		public static Color white => new Color(1, 1, 1, 1);
-		public static Color black => new Color(0, 0, 0, 1);
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
 		public static Color blue => new Color(0, 0, 1, 1);
 		public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
 		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-		public static Color cyan => new Color(0, 1, 1, 1);
-		public static Color magenta => new Color(1, 0, 1, 1);
 
-		public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
-
-		public static Color operator *(Color p, Color q) => new Color(p.r * q.r, p.g * q.g, p.b * q.b, p.a * q.a);
-		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
-		public static Color operator *(float d, Color c) => c * d;
 		public static bool operator ==(Color p, Color q) => (p.r - q.r) * (p.r - q.r) + (p.g - q.g) * (p.g - q.g) + (p.b - q.b) * (p.b - q.b) + (p.a - q.a) * (p.a - q.a) < 9.99999944E-11f;
 		public static bool operator !=(Color p, Color q) => !(p == q);
 
@@ -209,13 +184,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
-
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 	}
 
 	public struct Bounds
@@ -226,22 +194,11 @@ namespace UnityEngine
 		public Vector3 center { get { return c; } set { c = value; } }
 		public Vector3 size { get { return e * 2f; } set { e = value * 0.5f; } }
 		public Vector3 extents { get { return e; } set { e = value; } }
-		public Vector3 min { get { return c - e; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
-
-		void SetMinMax(Vector3 mn, Vector3 mx) { e = (mx - mn) * 0.5f; c = mn + e; }
+		public Vector3 min { get { return c - e; } }
+		public Vector3 max { get { return c + e; } }
 		public float SqrDistance(Vector3 p) { float s = 0; for (int i = 0; i < 3; i++) { float d = Math.Max(Math.Abs(p[i] - c[i]) - e[i], 0); s += d * d; } return s; }
 
-		public bool Contains(Vector3 p) => Math.Abs(p.x - c.x) <= e.x && Math.Abs(p.y - c.y) <= e.y && Math.Abs(p.z - c.z) <= e.z;
 		public bool Intersects(Bounds b) => Math.Abs(b.c.x - c.x) <= e.x + b.e.x && Math.Abs(b.c.y - c.y) <= e.y + b.e.y && Math.Abs(b.c.z - c.z) <= e.z + b.e.z;
-
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 mn = min, mx = max;
-			for (int i = 0; i < 3; i++) { mn[i] = Math.Min(mn[i], p[i]); mx[i] = Math.Max(mx[i], p[i]); }
-			SetMinMax(mn, mx);
-		}
-		public void Encapsulate(Bounds b) { Encapsulate(b.c - b.e); Encapsulate(b.c + b.e); }
 
 		public override string ToString() => "Center: " + c + ", Extents: " + e;
 	}
@@ -258,40 +215,26 @@ namespace UnityEngine
 		public float distance { get { return d; } set { d = value; } }
 
 		public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(n, p) + d;
-		public bool GetSide(Vector3 p) => GetDistanceToPoint(p) > 0;
 	}
 
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Atan(float f) => (float)Math.Atan(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int f) => Math.Abs(f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Min(params float[] v) => v.Length > 0 ? v.Min() : 0;
-		public static int Min(params int[] v) => v.Length > 0 ? v.Min() : 0;
-		public static float Max(params float[] v) => v.Length > 0 ? v.Max() : 0;
-		public static int Max(params int[] v) => v.Length > 0 ? v.Max() : 0;
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Exp(float p) => (float)Math.Exp(p);
-		public static float Log(float f) => (float)Math.Log(f);
-		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
-		public static float Round(float f) => (float)Math.Round(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
@@ -300,19 +243,10 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0;
-		public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-		public static float Repeat(float t, float length) => t - Floor(t / length) * length;
-		public static float PingPong(float t, float length) => length - Math.Abs(Repeat(t, length * 2) - length);
-		public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360); return d > 180 ? d - 360 : d; }
-		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-		public static float MoveTowardsAngle(float current, float target, float maxDelta) => MoveTowards(current, current + DeltaAngle(current, target), maxDelta);
+		public static float DeltaAngle(float current, float target) { float d = (target - current) % 360; d = d < 0 ? d + 360 : d; return d > 180 ? d - 360 : d; }
 		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return to * t + from * (1 - t); }
 
 		public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime) => SmoothDamp(current, target, ref velocity, smoothTime, Infinity, Time.deltaTime);
-		public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed) => SmoothDamp(current, target, ref velocity, smoothTime, maxSpeed, Time.deltaTime);
 		public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Math.Max(0.0001f, smoothTime);
@@ -360,18 +294,6 @@ namespace UnityEngine
 			Array.Sort(k, (p, q) => p.time.CompareTo(q.time));
 		}
 
-		public Keyframe[] keys => (Keyframe[])k.Clone();
-		public int length => k.Length;
-
-		public int AddKey(float time, float value)
-		{
-			int i = 0;
-			while (i < k.Length && k[i].time < time) i++;
-			if (i < k.Length && k[i].time == time) return -1;
-			k = k.Take(i).Append(new Keyframe(time, value)).Concat(k.Skip(i)).ToArray();
-			return i;
-		}
-
 		public float Evaluate(float time)
 		{
 			int n = k.Length, i = 1;
@@ -384,14 +306,6 @@ namespace UnityEngine
 			if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
 			return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt + (3 * s2 - 2 * s3) * b.value + (s3 - s2) * b.inTangent * dt;
 		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float t = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, t), new Keyframe(timeEnd, valueEnd, t, 0));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 	}
 
 	public static class GeometryUtility

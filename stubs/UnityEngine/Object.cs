@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
@@ -55,8 +54,6 @@ namespace UnityEngine
 			Object copy = Engine.Clone(original, position, rotation);
 			return copy;
 		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float delay) { Engine.Destroy(obj, delay); }
@@ -119,7 +116,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -194,30 +190,14 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-		{
-			foreach (Transform t in GetComponentsInChildren<Transform>())
-			{
-				t.gameObject.SendMessage(methodName, value, options);
-			}
-		}
-
 		public static GameObject Find(string name)
 		{
 			return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		}
-
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 
@@ -239,14 +219,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 
 		public Collider collider { get { return go.collider; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Camera camera { get { return go.camera; } }
-		public Renderer renderer { get { return go.renderer; } }
-		public Animation animation { get { return go.animation; } }
-		public AudioSource audio { get { return go.audio; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 	}
 
@@ -279,14 +255,11 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Find(GetType(), methodName).Invoke(this, null)); }
 		public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
 		public void StopCoroutine(Coroutine routine) { Engine.routines.Remove(routine); }
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time }); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -376,28 +349,12 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self)
-			{
-				localRotation = localRotation * Quaternion.Euler(eulers);
-			}
-			else
-			{
-				rotation = Quaternion.Euler(eulers) * rotation;
-			}
-		}
+		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
 		{
 			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
-
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 }
