@@ -198,6 +198,8 @@ public class Hero : CharacterBase
     {
         if (this.secondaryWeapon != null)
         {
+            // Captured before hiding, which turns the fire off, so a held fire button keeps firing.
+            bool isFireEnabled = this.currentWeapon != null && this.currentWeapon.IsFireEnabled();
             this.HideCurrentWeapon();
 
             Weapon temp = this.currentWeapon;
@@ -205,6 +207,7 @@ public class Hero : CharacterBase
             this.secondaryWeapon = temp;
 
             this.ShowCurrentWeapon();
+            this.currentWeapon.SetFireEnabled(isFireEnabled);
 
 			EventManager.Broadcast(GAME_EVENTS.INTERFACE_BULLETS_UPDATED);
 			EventManager.Broadcast(GAME_EVENTS.INTERFACE_RELOADING_UPDATED);

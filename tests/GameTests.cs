@@ -302,6 +302,10 @@ public class GameTests : Play
 		Weapon shotgun = Take(crateWeapons[1]);
 		Assert.Equal((shotgun, pistol), (Hero.currentWeapon, Hero.secondaryWeapon));
 		Assert.True(rifle == null);
+		Do("click weaponSwapButton");
+		Assert.True(pistol.IsFireEnabled());
+		Do("click weaponSwapButton");
+		Assert.True(shotgun.IsFireEnabled());
 		Do("untouch 1", "run 2", "click weaponSwapButton");
 		Assert.Same(pistol, Hero.currentWeapon);
 		Assert.False(pistol.IsFireEnabled());
