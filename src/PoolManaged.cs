@@ -30,6 +30,17 @@ public class PoolManaged : OptimizedGameObject
 	}
 
 	/// <summary>
+	/// An instance made outside a pool gets its spawn setup once, as a pool spawn gives it.
+	/// </summary>
+	void Start()
+	{
+		if(pool == null && spawnDelegate != null)
+		{
+			spawnDelegate();
+		}
+	}
+
+	/// <summary>
 	/// A second call before the next spawn does nothing.
 	/// </summary>
 	public void Despawn()
