@@ -246,7 +246,9 @@ namespace Host
 			PowerUpAt("MovementSpeed", new Vector3(-5, 0, 5), CharacterBase.BuffableStats.MOVEMENT_SPEED, 0.5f);
 			PowerUpAt("MovementSpeed", new Vector3(-9, 0, 5), CharacterBase.BuffableStats.MOVEMENT_SPEED, 0.5f);
 			PowerUpAt("WeaponDamage", new Vector3(5, 0, -5), CharacterBase.BuffableStats.WEAPON_DAMAGE, 1f);
-			Place<BoxCollider>("Fire", new Vector3(-7, 0, -7), "Fire").isTrigger = true;
+			BoxCollider fire = Place<BoxCollider>("Fire", new Vector3(-7, 0, -7));
+			fire.tag = "Fire";
+			fire.isTrigger = true;
 			Explosive explosive = Place<Explosive>("Explosive Barrel", new Vector3(0, 0, 8));
 			explosive.radius = 6;
 			explosive.force = 15;
@@ -351,7 +353,15 @@ namespace Host
 			gameOver.shareScorePanel = share;
 			hud.gameOverPanel = Fill(gameOver);
 			gameOver.continueDisabledImage.gameObject.SetActive(false);
-			gameOver.continueButton.transform.SetParent(gameOver.missionFailedGroup.transform, false);
+			// The panel shows one group at a time, so each result's widgets stand in its own group.
+			foreach (Component won in new Component[] { gameOver.scoreValueAccomplishedLabel, gameOver.highScoreAccomplishedValueLabel, gameOver.starProgressBar })
+			{
+				won.transform.SetParent(gameOver.missionAccomplishedGroup.transform, false);
+			}
+			foreach (Component lost in new Component[] { gameOver.scoreValueFailedLabel, gameOver.highScoreFailedValueLabel, gameOver.continueLabel, gameOver.continueSubstanceCountLabel, gameOver.continueButton, gameOver.continueDisabledImage })
+			{
+				lost.transform.SetParent(gameOver.missionFailedGroup.transform, false);
+			}
 			Wire(gameOver.continueButton, gameOver, "Continue");
 			Button(gameOver.missionAccomplishedGroup.transform, "Next", gameOver, "Next");
 			Button(gameOver.transform, "Replay", gameOver, "Replay");
