@@ -40,14 +40,14 @@ public class ShareScorePanel : GUIPanelBase {
     public void ShareSMS() {
         // The recipient is left empty so the user picks one; the body is the localized text filled
         // with the score and level number.
-        Application.OpenURL(string.Format("sms:{0}?body={1}", string.Empty, string.Format(Language.Get("SHARE_SMS_MESSAGE"), GameManager.player.score, GameManager.currentLevelNumber)));
+        Application.OpenURL(string.Format("sms:{0}?body={1}", string.Empty, string.Format(Language.Get("SHARE_SMS_MESSAGE"), GameManager.player.score, GameManager.currentLevelNumber + 1)));
 
     }
 
     void PostToFBWall() {
         string name 					= Language.Get("FACEBOOK_SHARE_LINK_NAME");
         string caption 					= Language.Get("FACEBOOK_SHARE_LINK_CAPTION");
-        string message 					= string.Format(Language.Get("FACEBOOK_SHARE_LINK_DESCRIPTION"), GameManager.player.score, GameManager.currentLevelNumber);
+        string message 					= string.Format(Language.Get("FACEBOOK_SHARE_LINK_DESCRIPTION"), GameManager.player.score, GameManager.currentLevelNumber + 1);
 
         // The fan page is the link target and the icon is the preview image.
         string fanPageUrl				= "https://fanpage.example/pages/game";

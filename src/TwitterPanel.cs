@@ -6,7 +6,7 @@ public class TwitterPanel : GUIPanelBase {
 
     protected override void OnActivate() {
         // Prefills the tweet with the localized text holding the score and level number.
-        tweetInput.defaultText = string.Format(Language.Get("SHARE_TWITTER_MESSAGE"), GameManager.player.score, GameManager.currentLevelNumber);
+        tweetInput.defaultText = string.Format(Language.Get("SHARE_TWITTER_MESSAGE"), GameManager.player.score, GameManager.currentLevelNumber + 1);
         tweetInput.value       = tweetInput.defaultText;
         tweetInput.label.text  = tweetInput.defaultText;
     }

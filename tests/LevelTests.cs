@@ -140,6 +140,10 @@ public class LevelTests : Play
 		Do("run 0.3");
 		Assert.Equal(1f, hero.movementSpeedMultiplier);
 		Assert.False(Active("movementSpeedPowerup") || Active("speedPowerupEffect"));
+		PlayerPrefs.DeleteKey("GodMode");
+		hero.transform.position = new Vector3(-7, 0, -7);
+		Do("run 0.05");
+		Assert.Equal(65, hero.energy);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -331,6 +335,7 @@ public class LevelTests : Play
 		hero.ApplyDamage(100);
 		Do("run 2.1");
 		Assert.Equal("x1", Text("continueSubstanceCountLabel"));
+		Assert.False(Active("starProgressBar"));
 		Do("click continueButton", "run 1");
 		Assert.False(Active("Game Over Panel") || hero.IsDead());
 		Assert.Equal(0, hero.continues);
@@ -363,10 +368,10 @@ public class LevelTests : Play
 		Assert.Equal("Hit", enemy.cachedFSM.currentState.name);
 		Assert.True(enemy.transform.position.z > 10.5f);
 
-		Do("set \"Score Pickup Spawner\" ScorePickupSpawner.spawn true", "run 0.1");
+		hero.transform.position = new Vector3(20, 0, -20);
+		Do("set \"Score Pickup Spawner\" ScorePickupSpawner.spawn true", "run 1");
 		Assert.NotEmpty(Object.FindObjectsOfType<ScorePickup>());
-		Do("run 1");
-		Assert.Empty(Object.FindObjectsOfType<ScorePickup>());
+		Assert.All(Object.FindObjectsOfType<ScorePickup>(), p => Assert.Equal(1, p.GetComponent<ShinnyEffect>().alpha));
 
 		Do("set Hero(Clone) Hero.animate true", "run 0.1");
 		Assert.Equal(10, Get<ParticleSystem>("Hero(Clone)/Model/Glow").emitted);

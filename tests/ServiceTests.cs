@@ -109,12 +109,14 @@ public class ServiceTests : Play
 	public void GameOverSharesTheScoreOnFacebookAndTwitter()
 	{
 		GameOver();
+		Do("click \"Share SMS\"");
+		Assert.Contains(Engine.log, l => l.StartsWith("OpenURL: sms:?body=I%20scored%201234%20points%20on%20level%202%20"));
 		Do("click \"Share Facebook\"");
 		Assert.Equal(1, Logged("FB.Login"));
-		Assert.Contains(Engine.log, l => l.StartsWith("FB.Feed description") && l.Contains("1234 points"));
+		Assert.Contains(Engine.log, l => l.StartsWith("FB.Feed description") && l.Contains("1234 points on level 2"));
 
 		Do("click \"Share Twitter\"", "run 0.1");
-		Assert.Contains("1234 points", Get<UIInput>("tweetInput").value);
+		Assert.Contains("1234 points on level 2", Get<UIInput>("tweetInput").value);
 		Do("click \"Tweet Send\"");
 		Assert.False(Active("Twitter Panel"));
 		Assert.True(Active("Twitter Processing Panel/loaderSprite"));
