@@ -215,7 +215,12 @@ public class GameManager : MonoSingleton<GameManager>
 	/// alike, 2 during the boost and 1 after.
 	/// </summary>
 	void OnValueChange(Vector3 valuesToChange) {
-		Time.timeScale = valuesToChange.x;
+		// While paused the time scale stays 0; the value is kept for UnPauseGame to restore.
+		if (gamePaused) {
+			this.savedTimeScale = valuesToChange.x;
+		} else {
+			Time.timeScale = valuesToChange.x;
+		}
 		player.bulletSpeedMultiplier = valuesToChange.y;
 		player.movementSpeedMultiplier = valuesToChange.y;
 		player.rateOfFireMultiplier = valuesToChange.y;

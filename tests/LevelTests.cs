@@ -158,7 +158,9 @@ public class LevelTests : Play
 		Do("run 0.05");
 		Assert.Equal(0.9f, Get<UIProgressBar>("substanceProgressBar").value, 3);
 		Drop("SubstancePack", hero.transform.position - Vector3.up);
-		Do("run 3.1");
+		Do("run 1", "click pauseButton", "run 2.1");
+		Assert.Equal(0f, Time.timeScale);
+		Do("click Resume", "run 0.1");
 		Assert.Equal(1, hero.continues);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(2f, hero.weaponDamageMultiplier);
@@ -167,7 +169,9 @@ public class LevelTests : Play
 		Assert.Equal(0f, Time.timeScale);
 		Do("click Resume", "run 25");
 		Assert.Equal(0.5f, Time.timeScale);
-		Do("run 5.1");
+		Do("click pauseButton", "run 5.1");
+		Assert.Equal(0f, Time.timeScale);
+		Do("click Resume", "run 0.1");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1f, hero.rateOfFireMultiplier);
 		Assert.Empty(Engine.errors);
