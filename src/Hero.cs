@@ -261,7 +261,7 @@ public class Hero : CharacterBase
 			{
 				// A stronger aim input pulls the facing further from the movement heading toward
 				// the aim angle.
-				facingDirectionAngle.targetValue = ApplyTargetSnapping(Mathf.Lerp( directionAngle.targetValue, controllerAngle, controllerSpeed) );
+				facingDirectionAngle.targetValue = ApplyTargetSnapping(Mathf.LerpAngle( directionAngle.targetValue, controllerAngle, controllerSpeed) );
 			}
 		}
 		

@@ -243,6 +243,7 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
 		public static float DeltaAngle(float current, float target) { float d = (target - current) % 360; d = d < 0 ? d + 360 : d; return d > 180 ? d - 360 : d; }
 		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return to * t + from * (1 - t); }
 
