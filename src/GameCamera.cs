@@ -92,14 +92,14 @@ public class GameCamera : BaseCamera
 	}
 
 	/// <summary>
-	/// Viewport test with an exclusive range. A positive margin widens the accepted area beyond
-	/// 0..1, for example from -0.1 to 1.1.
+	/// Viewport test with an exclusive range, in front of the camera only. A positive margin widens
+	/// the accepted area beyond 0..1, for example from -0.1 to 1.1.
 	/// </summary>
 	public bool IsVisible(Vector3 worldPoint, float margin = 0f)
 	{
 		Vector3 viewportPoint = this.cachedCamera.WorldToViewportPoint(worldPoint);
 
-		if(viewportPoint.x > 0f - margin && viewportPoint.x < 1 + margin
+		if(viewportPoint.z > 0f && viewportPoint.x > 0f - margin && viewportPoint.x < 1 + margin
 		   && viewportPoint.y > 0f - margin && viewportPoint.y < 1 + margin)
 		{
 			return true;

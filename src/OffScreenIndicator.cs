@@ -92,9 +92,9 @@ public class OffScreenIndicator : MonoBehaviour {
     private void SetRawPosition( Vector3 newRawPosition ) {
         rawPosition			= newRawPosition;
 
-        // positions behind the camera come back negative; flip them to the positive
+        // positions behind the camera come back mirrored through the screen centre; flip them back
         if ( rawPosition.z < 0 ) {
-            rawPosition		*= -1f;
+            rawPosition		= new Vector3( Screen.width, Screen.height, 0f ) - rawPosition;
         }
         // Moves the origin from the bottom-left corner to the screen centre to match the sprite's
         // local position.
