@@ -39,6 +39,7 @@ public class StateEnemyPatrol :EnemyStateBase
 
 		this.patrolRoundCount = 0;
 		this.speed = 0;
+		this.generatingNewpath = false;
 
 	}
 
@@ -111,7 +112,9 @@ public class StateEnemyPatrol :EnemyStateBase
 
 	public void OnPathComplete (Path p) 
 	{
-		if (!p.error) 
+		this.generatingNewpath = false;
+		// A path that arrives after the enemy left Patrol is dropped.
+		if (!p.error && this.enemy.cachedFSM.currentState == this.enemy.cachedFSM.States["Patrol"]) 
 		{
 			// Drops the claim on the old path before holding the new one.
 			if(this.path != null)
@@ -127,7 +130,6 @@ public class StateEnemyPatrol :EnemyStateBase
 			// A round counts when a path arrives, not when it is walked. Reaching the limit
 			// switches to Pursue.
 			this.patrolRoundCount++;
-			this.generatingNewpath = false;
 
 			if(this.patrolRoundCount >= this.maxPatrolRound)
 			{

@@ -129,6 +129,7 @@ public class StateEnemyPursue
 	
 	public void OnPathComplete (Path p)
 	{
+		this.generatingNewpath = false;
 		if (!p.error)
 		{
 			if(this.path != null)
@@ -141,8 +142,6 @@ public class StateEnemyPursue
 			this.path.Claim (this); // claim the path so that none destroys it
 			
 			this.currentWaypoint = 0; // Reset the waypoint counter
-			
-			this.generatingNewpath = false;
 			
 			// Restarts the refresh countdown only when a valid path arrives.
 			this.pathFindUpdate = this.enemy.skills.pathfindUpdateTime;
