@@ -54,7 +54,8 @@ public class WeaponCrate:CollisionHandlerBase {
 	}
 	
 	/// <summary>
-	/// Pooled crates are reused, so pieces are put back whole and unbroken before each spawn.
+	/// Pooled crates are reused, so pieces are put back whole and unbroken, the collider on and the
+	/// debris off, before each spawn.
 	/// </summary>
 	private void SpawnDelegate(){
 		for(int i=0; i<this.children.Length; i++){
@@ -64,6 +65,8 @@ public class WeaponCrate:CollisionHandlerBase {
 		}
 		
 		this.isBroken=false;
+		this.collider.enabled=true;
+		GetComponentInChildren<ParticleSystem>().enableEmission=false;
 	}
 	
 	private void DespawnDelegate(){
@@ -77,20 +80,21 @@ public class WeaponCrate:CollisionHandlerBase {
 	public override void BulletHit(Bullet bullet){
 		if(bullet.characterOwner==GameManager.player && !this.isBroken){
 			this.isBroken=true;
-			// Disabling the collider first stops further hits and lets the grid update below treat
-			// the area as open.
+			// The grid update reads the collider's bounds, so it comes before the collider is
+			// disabled to stop further hits.
+			UpdatePathfindingGrid(true);
 			this.collider.enabled=false;
 			StartCoroutine(BreakCoroutine(1));
-			UpdatePathfindingGrid(true);
 		}
 	}
 	
 	private void OnExplosion(Explosion explosion){
-		if(explosion.characterOwner==GameManager.player && !this.isBroken){
+		if(explosion.characterOwner==GameManager.player && !this.isBroken
+		   && Vector3.Distance(explosion.transform.position, cachedTransform.position)<=explosion.radius){
 			this.isBroken=true;
+			UpdatePathfindingGrid(true);
 			this.collider.enabled=false;
 			StartCoroutine(BreakCoroutine(1));
-			UpdatePathfindingGrid(true);
 		}
 	}
 	#endregion
@@ -101,8 +105,7 @@ public class WeaponCrate:CollisionHandlerBase {
 	
 	#region Pathfinding
 	/// <summary>
-	/// Bounds are taken from the collider at call time, so they must still be valid while it is
-	/// disabled.
+	/// Bounds are taken from the collider at call time, so it must still be enabled.
 	/// </summary>
 	public void UpdatePathfindingGrid(bool walkable){
 		this.guo.bounds=collider.bounds;

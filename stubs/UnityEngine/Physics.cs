@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's physics: colliders as boxes, spheres and character capsules, plain movement
 // without collision solving, explosion pushes, overlap queries and OnTriggerEnter when a trigger starts to overlap.
+// A disabled collider has empty bounds, as in the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +22,10 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (!enabled)
+				{
+					return new Bounds();
+				}
 				Vector3 s = transform.lossyScale;
 				Vector3 e = Extents;
 				return new Bounds(transform.TransformPoint(center), 2 * new Vector3(Mathf.Abs(e.x * s.x), Mathf.Abs(e.y * s.y), Mathf.Abs(e.z * s.z)));
