@@ -135,10 +135,9 @@ public class WaveManager: MonoSingleton<WaveManager>{
 			if(waveElement.prefab!=null){
 				PoolManaged prefab=waveElement.prefab;
 				
-				List<SpawnerBase> availableSpawners=GetAvailableSpawnersForObject(prefab, this.waveNumber);
+				// With no spawner at all, a single null entry sends each copy to the error below.
+				List<SpawnerBase> availableSpawners=GetAvailableSpawnersForObject(prefab, this.waveNumber) ?? new List<SpawnerBase>{null};
 				
-				// Assumes GetAvailableSpawnersForObject returned a list; a null result makes this
-				// line throw.
 				UniqueRandomSequence uniqueSequence=new UniqueRandomSequence(availableSpawners.Count);
 				
 				for(int nToSpawn=0; nToSpawn<waveElement.count; nToSpawn++){
