@@ -44,15 +44,14 @@ public class LevelIntroWaveCounterToggle : MonoBehaviour
     public void AnimateOut(float delay)
     {
         animationOptions.Clear();
-        // ScaleFrom with scale 0 starts the tween at zero and animates back to the current scale
-        // after the delay.
-        animationOptions.Add("scale", 0f);
+        // Shrinks from the current scale to zero after the delay.
+        animationOptions.Add("scale", Vector3.zero);
         animationOptions.Add("time", 1.5f);
         animationOptions.Add("delay", delay );
         animationOptions.Add("oncomplete", "DestroyAfterAnimation");
         animationOptions.Add("oncompetetarget", gameObject);
         animationOptions.Add("easetype", iTween.EaseType.linear);
-        iTween.ScaleFrom(gameObject, animationOptions);
+        iTween.ScaleTo(gameObject, animationOptions);
     }
 
     public void SetColorProgress()

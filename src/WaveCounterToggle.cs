@@ -38,13 +38,13 @@ public class WaveCounterToggle : MonoBehaviour
 	public void AnimateOut(float delay)
 	{
 		this.animationOptions.Clear ();
-		this.animationOptions.Add ("scale", 0f);
+		this.animationOptions.Add ("scale", Vector3.zero);
 		this.animationOptions.Add ("time", 1.5f);
 		this.animationOptions.Add ("delay", delay);
 		this.animationOptions.Add ("oncomplete", "DestroyAfterAnimation");
 		this.animationOptions.Add ("oncompetetarget", gameObject);
 		this.animationOptions.Add ("easetype", iTween.EaseType.easeInBack);
-		iTween.ScaleFrom (this.gameObject, this.animationOptions);
+		iTween.ScaleTo (this.gameObject, this.animationOptions);
 
 
 	}

@@ -62,7 +62,7 @@ public class iTween : MonoBehaviour
 		return v is System.IConvertible ? System.Convert.ToSingle(v) : otherwise;
 	}
 
-	/// <summary>A point from "position"/"scale"/"amount" (Vector3, Transform or a uniform float) or from "x","y","z" over basis.</summary>
+	/// <summary>A point from "position"/"scale"/"amount" (Vector3 or Transform) or from "x","y","z" over basis.</summary>
 	Vector3 Point(string key, Vector3 basis, bool scale)
 	{
 		object v = args[key];
@@ -73,10 +73,6 @@ public class iTween : MonoBehaviour
 		if (v is Transform)
 		{
 			return scale ? ((Transform)v).localScale : ((Transform)v).position;
-		}
-		if (v is System.IConvertible)
-		{
-			return Vector3.one * System.Convert.ToSingle(v);
 		}
 		return new Vector3(Float("x", basis.x), Float("y", basis.y), Float("z", basis.z));
 	}
