@@ -31,7 +31,7 @@ public class LevelSelectPanel : LevelSelectorPanelBase
 				totalStars += progress.starsCollected;
 				totalHighScore += progress.highScore;
 				
-			}else if(PlayerPrefs.HasKey("OverrideLocks") && i < MonoSingleton<UserDataManager>.Instance.totalAvailableLevels){
+			}else if(PlayerPrefs.HasKey("OverrideLocks") && mission * 5 + i < MonoSingleton<UserDataManager>.Instance.totalAvailableLevels){
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, 0, true); 
 			}else{
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, 0, false); 

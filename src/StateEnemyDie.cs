@@ -28,9 +28,7 @@ public class StateEnemyDie : EnemyStateBase
 
 		string animationToPlay = string.Format("Dying{0:00}", StateEnemyDie.dyingAnimationIndex.nextValue + 1);
 
-		// Each nextValue read advances the sequence, so this line's index need not match
-		// animationToPlay.
-		this.enemy.cachedFSM.States["Die"].AssignAnimationState(this.enemy.cachedAnimation[string.Format("Dying{0:00}", StateEnemyDie.dyingAnimationIndex.nextValue + 1)], 1f, 0.3f, false); 
+		this.enemy.cachedFSM.States["Die"].AssignAnimationState(this.enemy.cachedAnimation[animationToPlay], 1f, 0.3f, false); 
 		this.enemy.currentWeapon.SetFireEnabled(false);
 		// Disables the collider so the corpse no longer blocks or takes hits.
 		this.enemy.characterController.collider.enabled = false;

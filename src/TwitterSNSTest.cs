@@ -4,10 +4,14 @@ using System.Collections;
 public class TwitterSNSTest : MonoBehaviour {
     /// <summary>
     /// Three buttons per row with 10 pixel gaps: on a 640 high screen each is (640-40)/3 = 200
-    /// wide.
+    /// wide. Set in Awake, since a field initializer may not read the screen.
     /// </summary>
-    private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40)/3;
+    private float _buttonWidth;
     private float _buttonHeight = 60;
+
+    void Awake() {
+        _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40)/3;
+    }
 
     void OnGUI() {
         // Random.value makes each test message text differ from the previous one.

@@ -176,6 +176,10 @@ public class GameTests : Play
 		Assert.Equal(45f, Hero.directionAngle.value, 0);
 		Do("run 0.3");
 		Assert.Equal(moved, Hero.transform.position);
+		Hero.SetControlDirection(0, 350 - GameManager.gameCamera.angle, 1);
+		Hero.SetControlDirection(1, 10 - GameManager.gameCamera.angle, 0.5f);
+		Assert.InRange(Mathf.DeltaAngle(0, Hero.facingDirectionAngle.targetValue), -18.2f, 18.2f);
+		Hero.SetControlEnabled(0, false);
 
 		WalkTo(() => crate, 7);
 		for (int i = 0; i < 20 && !crate.IsBroken(); i++)
@@ -185,6 +189,8 @@ public class GameTests : Play
 		}
 		Do("untouch 1", "run 1.2");
 		Assert.Empty(Waves.currentWaveWeaponCrates);
+		Pathfinding.GraphUpdateObject opened = AstarPath.active.updates.Last(u => u.modifyWalkability);
+		Assert.True(opened.setWalkability && opened.bounds.size == Vector3.one * 1.5f);
 		string crateWeapon = crate.weapon.name;
 		WeaponPickup pickup = Object.FindObjectOfType<WeaponPickup>();
 		WalkTo(() => pickup.isActiveAndEnabled ? pickup : null, 0, 30);
@@ -202,6 +208,19 @@ public class GameTests : Play
 		Assert.Equal(0, Bump());
 		PlayerPrefs.DeleteKey("GodMode");
 		Assert.True(Bump() >= 5);
+
+		PoolManaged again = PoolManager.Pools[crate.cachedPoolManaged.poolName].Spawn(crate.cachedPoolManaged.prefab);
+		Object.FindObjectOfType<SpawnerBase>().Spawn(again);
+		Assert.True(again == crate.cachedPoolManaged && crate.GetComponent<Collider>().enabled);
+		foreach (float away in new[] { 6f, 2f })
+		{
+			Explosion blast = new GameObject("Blast").AddComponent<Explosion>();
+			blast.characterOwner = Hero;
+			blast.radius = 3;
+			blast.transform.position = crate.transform.position + Vector3.right * away;
+			Do("run 0.02");
+			Assert.Equal(away < 3, crate.IsBroken());
+		}
 		Assert.Empty(Engine.errors);
 	}
 
@@ -257,6 +276,11 @@ public class GameTests : Play
 		});
 		EventManager<int>.RemoveListener(GAME_EVENTS.GAMEPLAY_SCORE_DROPPED, dropped);
 		Assert.Equal(new[] { "Die", "Hit", "Idle", "Patrol", "Pursue", "Shoot", "Strafe" }, states.OrderBy(s => s));
+		OffScreenIndicator behind = NGUITools.AddChild(HUDManager.Instance.gameObject, HUDManager.Instance.offScreenIndicatorPrefab).GetComponent<OffScreenIndicator>();
+		Do("run 0.02");
+		behind.Activate(new Vector3(400, 300, -5));
+		Do("run 0.02");
+		Assert.True(behind.transform.localPosition.x > 0 && behind.transform.localPosition.y > 0);
 		Assert.Equal(3, drops);
 		Assert.Empty(Engine.errors);
 	}
@@ -334,6 +358,8 @@ public class GameTests : Play
 	public void AWaveEndsWithItsLastEnemyAndTheLevelHalfASecondAfterTheLastWave()
 	{
 		Begin("Game 03");
+		PoolManaged stray = new GameObject("Stray").AddComponent<PoolManaged>();
+		Waves.levelSpawnData.waveSpawnData[1].waveElements.Insert(0, new LevelSpawnData.WaveElement { prefab = stray, count = 1 });
 		GameObject shot = new GameObject("Shot");
 		shot.SetActive(false);
 		Bullet bullet = shot.AddComponent<Bullet>();
@@ -366,6 +392,6 @@ public class GameTests : Play
 		Do("run 0.2");
 		Assert.True(GameManager.Instance.gameOver && Active("missionAccomplishedGroup"));
 		Assert.Equal(2, Waves.GetCurrentWave());
-		Assert.Empty(Engine.errors);
+		Assert.Equal("No suitable spawner found for: Stray on wave :2", Engine.errors.Last());
 	}
 }
