@@ -392,6 +392,6 @@ public class GameTests : Play
 		Do("run 0.2");
 		Assert.True(GameManager.Instance.gameOver && Active("missionAccomplishedGroup"));
 		Assert.Equal(2, Waves.GetCurrentWave());
-		Assert.Equal("No suitable spawner found for: Stray on wave :2", Engine.errors.Last());
+		Assert.Equal(new[] { "WaveManager: Available spawner not found, failsafe spawner not found. Can't spawn object", "No suitable spawner found for: Stray on wave :2" }, Engine.errors);
 	}
 }
