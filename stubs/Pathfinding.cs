@@ -1,6 +1,6 @@
 // Stand-in for the A* Pathfinding Project (namespace Pathfinding, and AstarPath). The A* search itself is not
 // rebuilt: a path is the straight line from start to end, handed to the callback on the next frame from the
-// Seeker's Update. Graph updates are recorded, not applied.
+// Seeker's Update. Graph updates are recorded; a path fails when its end lies in an area they last closed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,8 +43,12 @@ namespace Pathfinding
 		public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
 		{
 			Path path = new Path();
-			path.vectorPath.Add(start);
-			path.vectorPath.Add(end);
+			path.error = AstarPath.active != null && !AstarPath.active.IsWalkable(end);
+			if (!path.error)
+			{
+				path.vectorPath.Add(start);
+				path.vectorPath.Add(end);
+			}
 			this.pending.Add(new Request { path = path, callback = callback, frame = Time.frameCount });
 			return path;
 		}
@@ -103,5 +107,19 @@ public class AstarPath : MonoBehaviour
 		Pathfinding.GraphUpdateObject copy = new Pathfinding.GraphUpdateObject(o.bounds) { modifyWalkability = o.modifyWalkability, setWalkability = o.setWalkability };
 		this.updates.Add(copy);
 		Debug.Log("AstarPath.UpdateGraphs " + o.bounds + (o.modifyWalkability ? (o.setWalkability ? ", walkable" : ", unwalkable") : ""));
+	}
+
+	/// <summary>On the ground plane, the newest walkability update over the point decides; none leaves it open.</summary>
+	public bool IsWalkable(Vector3 point)
+	{
+		for (int i = this.updates.Count - 1; i >= 0; i--)
+		{
+			Bounds b = this.updates[i].bounds;
+			if (this.updates[i].modifyWalkability && Mathf.Abs(point.x - b.center.x) <= b.extents.x && Mathf.Abs(point.z - b.center.z) <= b.extents.z)
+			{
+				return this.updates[i].setWalkability;
+			}
+		}
+		return true;
 	}
 }

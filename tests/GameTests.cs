@@ -394,4 +394,21 @@ public class GameTests : Play
 		Assert.Equal(2, Waves.GetCurrentWave());
 		Assert.Equal(new[] { "WaveManager: Available spawner not found, failsafe spawner not found. Can't spawn object", "No suitable spawner found for: Stray on wave :2" }, Engine.errors);
 	}
+
+	[Fact]
+	public void AnEnemyWhosePathFailsAsksForANewOneOnceTheWayIsOpen()
+	{
+		Begin("Game 03");
+		Pathfinding.GraphUpdateObject level = new Pathfinding.GraphUpdateObject(new Bounds(Vector3.zero, Vector3.one * 1000)) { modifyWalkability = true };
+		AstarPath.active.UpdateGraphs(level);
+		EnemyBase[] enemies = Waves.GetAliveEnemies();
+		enemies[0].cachedFSM.SetState("Pursue", false);
+		enemies[1].cachedFSM.SetState("Patrol", false);
+		Do("run 1");
+		Vector3[] stood = enemies.Select(e => e.transform.position).ToArray();
+		level.setWalkability = true;
+		AstarPath.active.UpdateGraphs(level);
+		Do("run 2");
+		Assert.All(enemies, e => Assert.True(Vector3.Distance(e.transform.position, stood[Array.IndexOf(enemies, e)]) > 1));
+	}
 }
