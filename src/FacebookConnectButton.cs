@@ -16,7 +16,7 @@ public class FacebookConnectButton : MonoBehaviour {
 	/// Covers a login that finished before this button subscribed; OnLogin only sees later results.
 	/// </summary>
 	void Start() {
-		if (MonoSingleton<FacebookService>.Instance.IsLoggedIn())
+		if (FacebookService.Instance.IsLoggedIn())
 			ChangeColorToBlue();
 	}
 	/// <summary>

@@ -29,7 +29,7 @@ public class GUIManager : MonoSingleton<GUIManager>
 
 	private void Start()
 	{
-		MonoSingleton<AditionalContentDownloader>.Instance.StartDownload();
+		AditionalContentDownloader.Instance.StartDownload();
 	}
 
 	public void ShowMainMenu()
@@ -129,7 +129,7 @@ public class GUIManager : MonoSingleton<GUIManager>
             buttonLock = true;
             
             this.settingsPanel.Deactivate();
-            MonoSingleton<GUIManager>.Instance.creditsPanel.Activate();
+            this.creditsPanel.Activate();
             StartCoroutine(this.UnlockAfterSeconds(this.creditsPanel.duration));
         }
 
@@ -146,7 +146,7 @@ public class GUIManager : MonoSingleton<GUIManager>
             buttonLock = true;
 
             this.settingsPanel.Activate();
-            MonoSingleton<GUIManager>.Instance.creditsPanel.Close();
+            this.creditsPanel.Close();
             StartCoroutine(this.UnlockAfterSeconds(this.creditsPanel.duration));
         }
 

@@ -67,22 +67,22 @@ public class GameOverPanel : GUIPanelBase {
 
     public void Next()
     {
-        MonoSingleton<GameManager>.Instance.NextLevel();
+        GameManager.Instance.NextLevel();
     }
 
     public void Replay()
     {
-        MonoSingleton<GameManager>.Instance.Replay();
+        GameManager.Instance.Replay();
     }
 
     public void Continue()
     {
-        MonoSingleton<GameManager>.Instance.Continue();
+        GameManager.Instance.Continue();
     }
 
     public void Menu()
     {
-        MonoSingleton<GameManager>.Instance.Exit();
+        GameManager.Instance.Exit();
     }
 	
 	public void Share()

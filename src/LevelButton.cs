@@ -82,8 +82,8 @@ public class LevelButton : MonoBehaviour {
                 }
 				else
 				{
-					MonoSingleton<GUIManager>.Instance.alertPanel.SetStringKeys("ALERT_LEVEL_DOWNLOAD_TITLE", "ALERT_LEVEL_DOWNLOAD_MESSAGE", "ALERT_OK_BUTTON");
-					MonoSingleton<GUIManager>.Instance.alertPanel.Activate(0f);
+					GUIManager.Instance.alertPanel.SetStringKeys("ALERT_LEVEL_DOWNLOAD_TITLE", "ALERT_LEVEL_DOWNLOAD_MESSAGE", "ALERT_OK_BUTTON");
+					GUIManager.Instance.alertPanel.Activate(0f);
 				}
             }
             else

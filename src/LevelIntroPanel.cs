@@ -74,7 +74,7 @@ public class LevelIntroPanel : GUIPanelBase
         waveCountLabel.text = " 0 " + Language.Get("GAMEPLAY_WAVE_PLURAL");
         // With T = 10s the toggles start at about 4.2s, appear over the next 1.5s and scale out at
         // about 7.2s.
-        waveCounter.Animate(0, MonoSingleton<WaveManager>.Instance.GetTotalWaveNumber(), animationTime / 2.38f, 0.0f, animationTime / 6.666f, animationTime / 1.388f);
+        waveCounter.Animate(0, WaveManager.Instance.GetTotalWaveNumber(), animationTime / 2.38f, 0.0f, animationTime / 6.666f, animationTime / 1.388f);
 		
 		animationOptions.Clear ();
 		animationOptions.Add ("from", 1f);
@@ -139,7 +139,7 @@ public class LevelIntroPanel : GUIPanelBase
 	/// </summary>
 	void FinishAnimation ()
 	{
-		MonoSingleton<GameManager>.Instance.BeginLevel();
+		GameManager.Instance.BeginLevel();
 		Deactivate (0);
 	}
 }

@@ -14,7 +14,7 @@ public class LevelSelectPanel : LevelSelectorPanelBase
 	/// </summary>
 	protected override void UpdatePanelInfo ()
 	{
-		int several = MonoSingleton<UserDataManager>.Instance.gameProgress.levelProgress.Count;
+		int several = UserDataManager.Instance.gameProgress.levelProgress.Count;
 
 
 		int totalStars = 0;
@@ -25,13 +25,13 @@ public class LevelSelectPanel : LevelSelectorPanelBase
 		for (int i = 0; i < buttons.Count; ++i) {
 			// Only levels with stored progress count toward the mission score and star totals.
 			if(i + mission * 5 < several){
-				LevelProgress progress = MonoSingleton<UserDataManager>.Instance.gameProgress.levelProgress[mission * 5 + i];
+				LevelProgress progress = UserDataManager.Instance.gameProgress.levelProgress[mission * 5 + i];
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, progress.starsCollected, true); 
 				
 				totalStars += progress.starsCollected;
 				totalHighScore += progress.highScore;
 				
-			}else if(PlayerPrefs.HasKey("OverrideLocks") && mission * 5 + i < MonoSingleton<UserDataManager>.Instance.totalAvailableLevels){
+			}else if(PlayerPrefs.HasKey("OverrideLocks") && mission * 5 + i < UserDataManager.Instance.totalAvailableLevels){
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, 0, true); 
 			}else{
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, 0, false); 

@@ -86,17 +86,17 @@ public class MainMenuPanel : GUIPanelBase
 	
 	public void More ()
 	{
-		MonoSingleton<GUIManager>.Instance.ShowWebView ();
+		GUIManager.Instance.ShowWebView ();
 	}
 	
 	public void Play ()
 	{
-		MonoSingleton<GUIManager>.Instance.ShowMissionSelect ();
+		GUIManager.Instance.ShowMissionSelect ();
 	}
 	
 	public void Options ()
 	{
-		MonoSingleton<GUIManager>.Instance.ShowOptions ();
+		GUIManager.Instance.ShowOptions ();
 	}
 	
 	public void LoadChartboostScene ()

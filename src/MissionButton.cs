@@ -60,7 +60,7 @@ public class MissionButton : MonoBehaviour
 		{
 			// The level select panel reads this key to pick which five levels to show.
 			PlayerPrefs.SetInt("Mission", index);
-			MonoSingleton<GUIManager>.Instance.ShowRoomSelect ();
+			GUIManager.Instance.ShowRoomSelect ();
 			showingRooms = true;
 		}
 	}

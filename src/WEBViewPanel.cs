@@ -37,6 +37,6 @@ public class WEBViewPanel : GUIPanelBase {
 
     // Event Handling
     public void Close() {
-        MonoSingleton<GUIManager>.Instance.ShowMainMenu();
+        GUIManager.Instance.ShowMainMenu();
     }
 }

@@ -33,7 +33,7 @@ public class WaveIntroPanel : MonoBehaviour
 		AnimateIn ();
 		// currentWave is zero-based, so wave 0 is shown as "1".
 		levelName.text = Language.Get ("GAMEPLAY_WAVE") + " " +(currentWave + 1);
-		waveCounter.Animate ((currentWave + 1), MonoSingleton<WaveManager>.Instance.GetTotalWaveNumber());
+		waveCounter.Animate ((currentWave + 1), WaveManager.Instance.GetTotalWaveNumber());
 		AudioManager.PlaySFX ("SFX_RDMRS_New Enemy Wave V4", gameObject, 1f, 1f, 1f, false);
 	}
 
@@ -134,7 +134,7 @@ public class WaveIntroPanel : MonoBehaviour
 
 	private void ActivateWaveMessage()
 	{
-		this.waveMessageCounter.text = string.Format(Language.Get("GAMEPLAY_WAVE") + " {0}/{1}",  MonoSingleton<WaveManager>.Instance.GetCurrentWave(), MonoSingleton<WaveManager>.Instance.GetTotalWaveNumber());
+		this.waveMessageCounter.text = string.Format(Language.Get("GAMEPLAY_WAVE") + " {0}/{1}",  WaveManager.Instance.GetCurrentWave(), WaveManager.Instance.GetTotalWaveNumber());
 		this.waveMessagePanel.Activate ();
 	}
 
