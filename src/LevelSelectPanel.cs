@@ -14,7 +14,7 @@ public class LevelSelectPanel : LevelSelectorPanelBase
 	/// </summary>
 	protected override void UpdatePanelInfo ()
 	{
-		int several = UserDataManager.Instance.gameProgress.levelProgress.Count;
+		int levelsReached = UserDataManager.Instance.gameProgress.levelProgress.Count;
 
 
 		int totalStars = 0;
@@ -24,7 +24,7 @@ public class LevelSelectPanel : LevelSelectorPanelBase
 		int mission = PlayerPrefs.GetInt("Mission", 0);
 		for (int i = 0; i < buttons.Count; ++i) {
 			// Only levels with stored progress count toward the mission score and star totals.
-			if(i + mission * 5 < several){
+			if(i + mission * 5 < levelsReached){
 				LevelProgress progress = UserDataManager.Instance.gameProgress.levelProgress[mission * 5 + i];
 				buttons[i].GetComponent<LevelButton>().SetInfo(mission * 5 + i, progress.starsCollected, true); 
 				

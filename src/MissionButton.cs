@@ -31,7 +31,7 @@ public class MissionButton : MonoBehaviour
 	/// <summary>
 	/// index is zero-based; the title shows index + 1.
 	/// </summary>
-	public void SetInfo (Texture missionTexture, int index, int mdedals, int highScore, bool unlocked)
+	public void SetInfo (Texture missionTexture, int index, int medals, int highScore, bool unlocked)
 	{
         this.index = index;
         this.unlocked = unlocked;
@@ -44,7 +44,7 @@ public class MissionButton : MonoBehaviour
         name = string.Format("{0:00}", index);
         lockSprite.gameObject.SetActive(!unlocked);
 
-        medalsLabel.text = mdedals.ToString() + "/" + MAX_MEDALS_PER_MISSION.ToString();
+        medalsLabel.text = medals.ToString() + "/" + MAX_MEDALS_PER_MISSION.ToString();
         highScoreLabel.text = highScore.ToString();
 
 		// Locked missions are dimmed by a half-transparent black overlay.

@@ -7,7 +7,7 @@ public class PatrolZone : MonoBehaviour
 	[System.NonSerialized]
 	public List<PatrolWaypoint> waypoints = new List<PatrolWaypoint>();
 	
-	static int CompareTransform(PatrolWaypoint A, PatrolWaypoint B)
+	static int CompareNames(PatrolWaypoint A, PatrolWaypoint B)
 	{
 		return  A.name.CompareTo(B.name);
 	}
@@ -18,7 +18,7 @@ public class PatrolZone : MonoBehaviour
 	  // order.
 	  PatrolWaypoint[] waypointArray = GetComponentsInChildren<PatrolWaypoint>();
 		       waypoints = new List<PatrolWaypoint>(waypointArray);
-		       waypoints.Sort(CompareTransform);
+		       waypoints.Sort(CompareNames);
 	
 	}
 		

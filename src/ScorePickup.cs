@@ -17,8 +17,7 @@ public class ScorePickup : OptimizedGameObject
 	
 	void Awake()
 	{
-		PoolManaged health = GetComponent<PoolManaged>();
-		health.spawnDelegate += SpawnDelegate;
+		GetComponent<PoolManaged>().spawnDelegate += SpawnDelegate;
 
 		this.shinnyEffect = GetComponent<ShinnyEffect>();
 	}

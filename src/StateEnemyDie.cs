@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays a death animation and sound, may drop a score pickup or a health pack, then despawns once
+/// Plays a death animation and sound, may drop a score pickup or a substance pack, then despawns once
 /// off screen.
 /// </summary>
 public class StateEnemyDie : EnemyStateBase
@@ -49,16 +49,16 @@ public class StateEnemyDie : EnemyStateBase
 		else
 		{
 			// Reached only when no score pickup drops. Values 0 to 25 out of 0 to 99 give a 26%
-			// health pack chance.
+			// substance pack chance.
 			int rand = Random.Range(0, 100);
 
 			if(rand <= 25)
 			{
-				PoolManaged healthPack = Resources.Load<PoolManaged>("Prefabs/Collectibles/SubstancePack");
-				PoolManager.InitializePoolAndIntancesForPrefab(healthPack);
-				GameObject healthPackGo = PoolManager.Pools[healthPack.poolName].Spawn(healthPack.gameObject).gameObject;
+				PoolManaged substancePack = Resources.Load<PoolManaged>("Prefabs/Collectibles/SubstancePack");
+				PoolManager.InitializePoolAndIntancesForPrefab(substancePack);
+				GameObject substancePackGo = PoolManager.Pools[substancePack.poolName].Spawn(substancePack.gameObject).gameObject;
 				// Placed one unit below the enemy's pivot.
-				healthPackGo.transform.position = new Vector3(this.enemy.transform.position.x, this.enemy.transform.position.y - 1, this.enemy.transform.position.z);
+				substancePackGo.transform.position = new Vector3(this.enemy.transform.position.x, this.enemy.transform.position.y - 1, this.enemy.transform.position.z);
 			}
 		}
 

@@ -18,14 +18,14 @@ public class StateEnemyPursue
 	private bool generatingNewpath;
 	private bool clearPath;
 	private float pathFindUpdate;
-	private float weaponRageOffset;
+	private float weaponRangeOffset;
 	
 	public StateEnemyPursue(EnemyBase enemy) 
 	{
 		this.enemy = enemy;
 		this.seeker = enemy.GetComponent<Seeker>();
 		// The integer Range gives 0 to 3 units, which varies the shooting distance per enemy.
-		this.weaponRageOffset = Random.Range(0, 4);
+		this.weaponRangeOffset = Random.Range(0, 4);
 	}
 	
 	public void StatePursueOnEnter()
@@ -98,7 +98,7 @@ public class StateEnemyPursue
 		
 		// Shoots within half of the weapon range minus the offset. For example, range 10 and
 		// offset 2 give 4 units.
-		if(Vector3.Distance(this.enemy.cachedTransform.position, GameManager.player.cachedTransform.position) < (enemy.currentWeapon.range - this.weaponRageOffset) * 0.5f 
+		if(Vector3.Distance(this.enemy.cachedTransform.position, GameManager.player.cachedTransform.position) < (enemy.currentWeapon.range - this.weaponRangeOffset) * 0.5f 
 		   && enemy.IsVisionClearTo(GameManager.player.cachedTransform) && !this.enemy.IsOffScreen())
 		{
 			this.enemy.cachedFSM.SetState("Shoot", false);
