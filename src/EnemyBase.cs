@@ -73,7 +73,7 @@ public class EnemyBase : CharacterBase
 		cachedFSM.AddState(new FiniteStateMachine.State("Patrol", stateEnemyPatrol.OnEnter, stateEnemyPatrol.OnUpdate, stateEnemyPatrol.OnExit));
 
 		StateEnemyPursue stateEnemyPursue = new StateEnemyPursue(this);
-		cachedFSM.AddState(new FiniteStateMachine.State("Pursue", stateEnemyPursue.StatePursueOnEnter, stateEnemyPursue.StatePursueOnUpdate, stateEnemyPursue.StatePuruseOnExit));
+		cachedFSM.AddState(new FiniteStateMachine.State("Pursue", stateEnemyPursue.StatePursueOnEnter, stateEnemyPursue.StatePursueOnUpdate, stateEnemyPursue.StatePursueOnExit));
 
 		StateEnemyShoot stateEnemyShoot = new StateEnemyShoot(this);
 		cachedFSM.AddState(new FiniteStateMachine.State("Shoot", stateEnemyShoot.OnEnter, stateEnemyShoot.OnUpdate, stateEnemyShoot.OnExit));
@@ -157,6 +157,6 @@ public class EnemyBase : CharacterBase
 
 	public void ShowScoreValue()
 	{
-		HUDManager.CratePointsLabel(headTopEnd.position, GameManager.player.GetScoreWithMultipliers(GetScoreValue()), Color.white);
+		HUDManager.CreatePointsLabel(headTopEnd.position, GameManager.player.GetScoreWithMultipliers(GetScoreValue()), Color.white);
 	}
 }

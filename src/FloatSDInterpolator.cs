@@ -15,7 +15,7 @@ public class FloatSDInterpolator
 		this.smoothTime = smoothTime;
 	}
 
-	public void SetTargetVale(float targetValue, float smoothTime)
+	public void SetTargetValue(float targetValue, float smoothTime)
 	{
 		this.targetValue = targetValue;
 		this.smoothTime = smoothTime;

@@ -44,7 +44,7 @@ public class GameCamera : BaseCamera
 		
 		if(started)
 		{
-			position.SetTargetVale(GetPlayerOffset(), interpolationSpeed);
+			position.SetTargetValue(GetPlayerOffset(), interpolationSpeed);
 			position.Update();
 
 			Vector3 positionToGo = position.value;

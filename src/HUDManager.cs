@@ -62,7 +62,7 @@ public class HUDManager : MonoSingleton<HUDManager>
 	/// <summary>
 	/// Shows a pooled points label rising from a world position.
 	/// </summary>
-	public static void CratePointsLabel(Vector3 worldPosition, int value, Color color)
+	public static void CreatePointsLabel(Vector3 worldPosition, int value, Color color)
 	{
 		PoolManager.InitializePoolAndIntancesForPrefab(Instance.pointsLabelPrefab);
 		PoolManaged label = PoolManager.Pools[Instance.pointsLabelPrefab.poolName].Spawn(Instance.pointsLabelPrefab.gameObject);

@@ -253,7 +253,7 @@ public class Hero : CharacterBase
 			
 			// Stick speed 0.5 eases to 0.5, and with baseSpeed 4 and multiplier 1 gives a target
 			// speed of 2.
-			speed.SetTargetVale(baseSpeed * controllerSpeed * movementSpeedMultiplier, 0.25f);
+			speed.SetTargetValue(baseSpeed * controllerSpeed * movementSpeedMultiplier, 0.25f);
 		}
 		if(controllerID == 1)
 		{
@@ -279,7 +279,7 @@ public class Hero : CharacterBase
 		if(controllerID == 0 && isEnabled == false)
 		{
 			// Releasing the move stick stops the hero at once rather than easing to a halt.
-			speed.SetTargetVale(0, 0);
+			speed.SetTargetValue(0, 0);
 		}
 		
 		if(controllerID == 1)

@@ -69,7 +69,7 @@ public class HeroCollisionHandler : CollisionHandlerBase
     {
         ScorePickup score = collider.gameObject.GetComponent<ScorePickup>();
         GetComponent<Hero>().CollectScore(score.GetValue());
-        HUDManager.CratePointsLabel(cachedHero.headTopEnd.position,score.GetValue(),Color.yellow);
+        HUDManager.CreatePointsLabel(cachedHero.headTopEnd.position,score.GetValue(),Color.yellow);
         collider.GetComponent<PoolManaged>().Despawn();
 
 		EventManager<int>.Broadcast(GAME_EVENTS.GAMEPLAY_SCORE_COLLECTED, 1);

@@ -65,7 +65,7 @@ public class ScorePickup : OptimizedGameObject
 		if(missionAcomplished)
 		{
 			GameManager.player.GetComponent<Hero>().CollectScore(this.GetValue());
-			HUDManager.CratePointsLabel(GameManager.player.headTopEnd.position, this.GetValue(), Color.yellow);
+			HUDManager.CreatePointsLabel(GameManager.player.headTopEnd.position, this.GetValue(), Color.yellow);
 			EventManager<int>.Broadcast(GAME_EVENTS.GAMEPLAY_SCORE_COLLECTED, 1);
 			this.cachedPoolManaged.Despawn();
 		}

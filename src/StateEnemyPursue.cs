@@ -55,7 +55,7 @@ public class StateEnemyPursue
 		this.PathfindingBehavior();
 	}
 
-	public void StatePuruseOnExit()
+	public void StatePursueOnExit()
 	{
 		if(path != null)
 		{

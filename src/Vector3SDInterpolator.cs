@@ -15,7 +15,7 @@ public class Vector3SDInterpolator
 		this.smoothTime = smoothTime;
 	}
 
-	public void SetTargetVale(Vector3 targetValue, float smoothTime)
+	public void SetTargetValue(Vector3 targetValue, float smoothTime)
 	{
 		this.targetValue = targetValue;
 		this.smoothTime = smoothTime;
