@@ -49,7 +49,7 @@ public class LevelIntroWaveCounterToggle : MonoBehaviour
         animationOptions.Add("time", 1.5f);
         animationOptions.Add("delay", delay );
         animationOptions.Add("oncomplete", "DestroyAfterAnimation");
-        animationOptions.Add("oncompetetarget", gameObject);
+        animationOptions.Add("oncompletetarget", gameObject);
         animationOptions.Add("easetype", iTween.EaseType.linear);
         iTween.ScaleTo(gameObject, animationOptions);
     }

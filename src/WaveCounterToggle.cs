@@ -42,7 +42,7 @@ public class WaveCounterToggle : MonoBehaviour
 		this.animationOptions.Add ("time", 1.5f);
 		this.animationOptions.Add ("delay", delay);
 		this.animationOptions.Add ("oncomplete", "DestroyAfterAnimation");
-		this.animationOptions.Add ("oncompetetarget", gameObject);
+		this.animationOptions.Add ("oncompletetarget", gameObject);
 		this.animationOptions.Add ("easetype", iTween.EaseType.easeInBack);
 		iTween.ScaleTo (this.gameObject, this.animationOptions);
 
