@@ -69,13 +69,13 @@ public class GameCamera : BaseCamera
 	{
 		SphereVector sv = new SphereVector(5, 5, angle);
 		// Forward times zero makes this the player's own position plus the sphere offset.
-		return GameManager.player.cachedTransform.TransformPoint(Vector3.forward * 0) + (Vector3)sv;
+		return GameManager.player.cachedTransform.TransformPoint(Vector3.forward * 0) + sv;
 	}
 	
 	private Quaternion AimPlayer(Vector3 position)
 	{
 		SphereVector sv = new SphereVector(5, 5, angle);
-		Vector3 playerPosition = position + (Vector3)sv;
+		Vector3 playerPosition = position + sv;
 		
 		// The same offset is added and the direction reversed, so the camera looks back along it
 		// at the player.

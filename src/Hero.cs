@@ -386,14 +386,14 @@ public class Hero : CharacterBase
 	
 	void SendLifeUpdateMessage()
 	{
-		EventManager<float>.Broadcast(GAME_EVENTS.INTERFACE_PLAYER_LIFE_UPDATED, (float)energy/(float)maxEnergy);
+		EventManager<float>.Broadcast(GAME_EVENTS.INTERFACE_PLAYER_LIFE_UPDATED, (float)energy/maxEnergy);
 	}
 	
 	public void CollectSubstance(int quantity)
 	{
 		substancePacksCollected += quantity;
         // The HUD gets progress toward the next ten packs, e.g. 13 packs gives 0.3.
-        EventManager<float>.Broadcast(GAME_EVENTS.INTERFACE_SUBSTANCE_UPDATED, GameManager.player.GetComponent<Hero>().substancePacksCollected%10 / 10.0f);
+        EventManager<float>.Broadcast(GAME_EVENTS.INTERFACE_SUBSTANCE_UPDATED, GameManager.player.substancePacksCollected%10 / 10.0f);
 		// Every 10 packs are turned into one continue; only one batch is counted per call.
 		if(this.substancePacksCollected >= 10)
 		{

@@ -86,8 +86,7 @@ public class HeroCollisionHandler : CollisionHandlerBase
 			cachedHero.heroEffects.ActivateHealthEffects();
 
             HealthPack healthPack = collider.gameObject.GetComponent<HealthPack>();
-            float healthPercentageRecovered = healthPack.healthPercentageRecovered;
-            cachedHero.Heal(healthPercentageRecovered);
+            cachedHero.Heal(healthPack.healthPercentageRecovered);
             collider.GetComponent<PoolManaged>().Despawn();
             AudioManager.PlaySFX("SFX_RDMRS_Picking up Points V2", gameObject);
         }

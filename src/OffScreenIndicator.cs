@@ -34,7 +34,7 @@ public class OffScreenIndicator : MonoBehaviour {
 
     void Start() {
         // offset
-        screenAdjustment = new Vector3( (float)(Screen.width/2), (float)(Screen.height/2), 0.0f );
+        screenAdjustment = new Vector3( Screen.width/2, Screen.height/2, 0.0f );
         screenPosition = Vector3.zero;
     }
 

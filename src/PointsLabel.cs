@@ -35,7 +35,7 @@ public class PointsLabel:OptimizedGameObject{
 	
 		// Converts to a position relative to the screen centre, which is what the label's
 		// localPosition expects.
-		Vector2 screenPosition=(Vector2) (GameManager.gameCamera.cachedCamera.WorldToScreenPoint(this.worldPosition)-DorveroTools.halfScreen);
+		Vector2 screenPosition=GameManager.gameCamera.cachedCamera.WorldToScreenPoint(this.worldPosition)-DorveroTools.halfScreen;
 		
 		// Rises 50 units over the one second life.
 		this.cachedTransform.localPosition=Vector2.Lerp(screenPosition, screenPosition+new Vector2(0, 50), td);

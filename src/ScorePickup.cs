@@ -64,7 +64,7 @@ public class ScorePickup : OptimizedGameObject
 		// Only a won level banks items still on the ground. A lost level leaves them.
 		if(missionAcomplished)
 		{
-			GameManager.player.GetComponent<Hero>().CollectScore(this.GetValue());
+			GameManager.player.CollectScore(this.GetValue());
 			HUDManager.CreatePointsLabel(GameManager.player.headTopEnd.position, this.GetValue(), Color.yellow);
 			EventManager<int>.Broadcast(GAME_EVENTS.GAMEPLAY_SCORE_COLLECTED, 1);
 			this.cachedPoolManaged.Despawn();

@@ -61,7 +61,7 @@ public class ScorePickupManager:MonoSingleton<ScorePickupManager> {
 	/// </summary>
 	public float GetPercentageCollected(){
 		if(this.totalScoreDropped>0){
-			return (float) this.totalScoreCollected/(float) this.totalScoreDropped;
+			return (float) this.totalScoreCollected/this.totalScoreDropped;
 		}
 		return 0;
 	}
