@@ -8,8 +8,8 @@ using System.IO;
 /// </summary>
 public class AditionalContentDownloader : MonoSingleton<AditionalContentDownloader>
 {
-	const int FIRST_LEVEL = 5;
-	const int LAST_LEVEL = 14;
+	public const int FIRST_LEVEL = 5;
+	public const int LAST_LEVEL = 14;
 	const int BUNDLE_VERSION = 1;
 	const string URL_SETTING = "CONTENT_URL";
 	const string FILE_NAME = "level{0:00}.unity3d";

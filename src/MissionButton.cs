@@ -5,7 +5,7 @@ public class MissionButton : MonoBehaviour
     /// <summary>
     /// Five levels with three stars each.
     /// </summary>
-    const int MAX_MEDALS_PER_MISSION = 15;
+    public const int MAX_MEDALS_PER_MISSION = 15;
     
     public UISprite mainSprite;
     public UILabel levelNumberLabel;

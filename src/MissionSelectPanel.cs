@@ -32,7 +32,6 @@ public class MissionSelectPanel:LevelSelectorPanelBase
 		}
 		
 		totalScoreLabel.text = totalScore.ToString ();
-		// The maximum is 15 stars per mission, matching MAX_MEDALS_PER_MISSION.
-		totalStarsLabel.text = string.Format("{0}/{1}",totalStars.ToString(), (15 * buttons.Count).ToString());
+		totalStarsLabel.text = string.Format("{0}/{1}",totalStars.ToString(), (MissionButton.MAX_MEDALS_PER_MISSION * buttons.Count).ToString());
 	}
 }

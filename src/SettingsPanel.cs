@@ -76,7 +76,7 @@ public class SettingsPanel : GUIPanelBase {
         // to 14 is zeroed so they download again.
         AditionalContentDownloader.Instance.StopDownload();
         Caching.CleanCache();
-        for (int i = 5; i < 15; i++) {
+        for (int i = AditionalContentDownloader.FIRST_LEVEL; i <= AditionalContentDownloader.LAST_LEVEL; i++) {
             PlayerPrefs.SetFloat(AditionalContentDownloader.GetLevelDownloadURL(i), 0f);
         }
         AditionalContentDownloader.Instance.StartDownload();
